@@ -1,0 +1,27 @@
+using System;
+
+namespace SimpleJSON
+{
+	public enum JSONTextMode
+	{
+		Compact,
+		Indent
+	}
+
+	/// <summary>
+	/// Numbering starts at 1, so default(JSONNodeType) is 0 and matches no named member; Custom is
+	/// 255.
+	/// </summary>
+	public enum JSONNodeType
+	{
+		Array = 1,
+		Object = 2,
+		String = 3,
+		Number = 4,
+		NullValue = 5,
+		Boolean = 6,
+		None = 7,
+		Custom = 0xFF,
+	}
+
+}

@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using EasyButtons;
+using UnityEngine;
+
+namespace TeltaNex
+{
+    /// <summary>
+    /// Scatters maximumPowerup copies of P2 on every road segment; each one is parented to its road
+    /// so it moves when the road is recycled.
+    /// </summary>
+    public class RandomlySpawnObject : Singleton<RandomlySpawnObject>
+    {
+        public GameObject PowerUpObject;
+        public GameObject P2;
+
+        public List<Transform> loadedObject;
+        public int maximumPowerup = 10;
+        public float xRange = 310;
+        // Start is called before the first frame update
+        public void Start()
+        {
+
+            loadedObject = new List<Transform>();
+        }
+
+
+        [Button(EasyButtons.ButtonMode.AlwaysEnabled)]
+        public void RandomlySpawn()
+        {
+            // Replacing the list forgets the items spawned by any earlier call without destroying
+            // them.
+            loadedObject = new List<Transform>();
+            GameObject temp, roadBlock;
+
+            List<GameObject> TempRoad = Singleton<RoadManager>.Instance.OriginalList;
+            float DistanceRoad = Singleton<RoadManager>.Instance.DistanceBetweenRoad;
+            for (int i = 0; i < TempRoad.Count; i++)
+            {
+                for (int j = 0; j < maximumPowerup; j++)
+                {
+                    roadBlock = PowerUpObject;
+                    Vector3 temp2 = new Vector3();
+                   
+                    // Local offset within a segment: x spans the road width and z spans one
+                    // segment length.
+                    temp2.x = Random.Range(-xRange, xRange);
+                    temp2.z = Random.Range(0f, DistanceRoad);
+                   
+
+                    temp2.y = 2.5f;
+                    // P2 is instantiated here; PowerUpObject is only assigned to roadBlock.
+                    temp = Instantiate(P2, Vector3.zero, Quaternion.identity);
+                    temp.transform.SetParent(TempRoad[i].transform);
+                    temp.transform.localPosition = temp2;
+                    loadedObject.Add(temp.transform);
+                }
+
+            }
+        }
+        [Button(EasyButtons.ButtonMode.AlwaysEnabled)]
+        public void DestroyPowerup()
+        {
+            // Throws if an item was already destroyed together with its road, because there is no
+            // null check here.
+            foreach (Transform t in loadedObject)
+            {
+                Destroy(t.gameObject);
+            }
+            loadedObject.Clear();
+        }
+    }
+}

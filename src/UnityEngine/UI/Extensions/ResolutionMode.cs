@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Serialization;
+
+namespace UnityEngine.UI.Extensions
+{
+    /// <summary>
+    /// None is 0, so it is the default mode.
+    /// </summary>
+    public enum ResolutionMode
+    {
+        None, PerSegment, PerLine
+    }
+}
