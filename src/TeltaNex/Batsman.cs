@@ -168,6 +168,8 @@ namespace TeltaNex
                 if (Data.Instance.sessionData.CurrentState() == GameState.Ready && Input.GetMouseButtonDown(0))
                 {
                     ViewController.Instance.ShowPopup(PopupName.NoEnoughBalls);
+                    if (EncryptedPrefs.GetInt("IsNoEnoughShown") == 0)
+                        TutorialsHandler.Instance.StartNoEnoughBallsTutorials();
                 }
                 if (Input.GetKeyDown(KeyCode.R))
                 {

@@ -272,7 +272,7 @@ namespace TeltaNex
                     // followed by a comma.
                     friends.friendList += (string)N["data"][i]["id"] + ",";
                 }
-                friends.friendList.Substring(friends.friendList.Length - 1);
+                friends.friendList = friends.friendList.TrimEnd(',');
                 Debug.Log("friends List : " + friends.friendList);
             }
             );

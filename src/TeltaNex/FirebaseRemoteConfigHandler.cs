@@ -2,11 +2,9 @@ using System;
 using System.Collections;
 using System.Threading.Tasks;
 using Firebase.RemoteConfig;
-using TeltaNex.PlayerStats;
 using RGPlugins;
 using RGPlugins.GameBalancing;
 using RGPlugins.Utilities;
-using Singleton;
 using UnityEngine;
 
 

@@ -24,7 +24,32 @@ namespace TeltaNex
         // Start is called before the first frame update
         public void Start()
         {
-            
+            IronSource.Agent.init(AppKey);
+
+            IronSourceEvents.onBannerAdLoadedEvent += BannerAdLoadedEvent;
+            IronSourceEvents.onBannerAdLoadFailedEvent += BannerAdLoadFailedEvent;
+            IronSourceEvents.onBannerAdClickedEvent += BannerAdClickedEvent;
+            IronSourceEvents.onBannerAdScreenPresentedEvent += BannerAdScreenPresentedEvent;
+            IronSourceEvents.onBannerAdScreenDismissedEvent += BannerAdScreenDismissedEvent;
+            IronSourceEvents.onBannerAdLeftApplicationEvent += BannerAdLeftApplicationEvent;
+
+            IronSourceEvents.onInterstitialAdReadyEvent += InterstitialAdReadyEvent;
+            IronSourceEvents.onInterstitialAdLoadFailedEvent += InterstitialAdLoadFailedEvent;
+            IronSourceEvents.onInterstitialAdShowSucceededEvent += InterstitialAdShowSucceededEvent;
+            IronSourceEvents.onInterstitialAdShowFailedEvent += InterstitialAdShowFailedEvent;
+            IronSourceEvents.onInterstitialAdClickedEvent += InterstitialAdClickedEvent;
+            IronSourceEvents.onInterstitialAdOpenedEvent += InterstitialAdOpenedEvent;
+            IronSourceEvents.onInterstitialAdClosedEvent += InterstitialAdClosedEvent;
+
+            IronSourceEvents.onRewardedVideoAdOpenedEvent += RewardedVideoAdOpenedEvent;
+            IronSourceEvents.onRewardedVideoAdClosedEvent += RewardedVideoAdClosedEvent;
+            IronSourceEvents.onRewardedVideoAvailabilityChangedEvent += RewardedVideoAvailabilityChangedEvent;
+            IronSourceEvents.onRewardedVideoAdStartedEvent += RewardedVideoAdStartedEvent;
+            IronSourceEvents.onRewardedVideoAdEndedEvent += RewardedVideoAdEndedEvent;
+            IronSourceEvents.onRewardedVideoAdRewardedEvent += RewardedVideoAdRewardedEvent;
+            IronSourceEvents.onRewardedVideoAdShowFailedEvent += RewardedVideoAdShowFailedEvent;
+
+            IronSource.Agent.loadInterstitial();
         }
 
         #region BANNER ADS
@@ -78,6 +103,7 @@ namespace TeltaNex
         void InterstitialAdClosedEvent()
         {
             Debug.Log("Intertestial Closed");
+            IronSource.Agent.loadInterstitial();
         }
         void InterstitialAdOpenedEvent()
         {
@@ -106,7 +132,10 @@ namespace TeltaNex
 
         public void ShowIntertestial()
         {
-
+            if (IronSource.Agent.isInterstitialReady())
+                IronSource.Agent.showInterstitial();
+            else
+                IronSource.Agent.loadInterstitial();
         }
         #endregion
 
@@ -117,8 +146,8 @@ namespace TeltaNex
             Debug.Log("Failed");
         }
         /// <summary>
-        /// rewardedActions is null until ShowRewardedVideo has been called with GameOver or
-        /// OfflineEarning; invoking it before then throws.
+        /// rewardedActions is null until ShowRewardedVideo has been called with a popup that has a
+        /// reward; invoking it before then throws.
         /// </summary>
         void RewardedVideoAdRewardedEvent(IronSourcePlacement obj)
         {
@@ -159,8 +188,17 @@ namespace TeltaNex
                 case PopupName.OfflineEarning:
                     rewardedActions = Singleton<ViewController>.Instance.GetPopup<PopupOfflineEarning>(PopupName.OfflineEarning).DoubleReward;
                     break;
-                // Other popup names leave the previous delegate in place, so a reward for them
-                // would run the last GameOver or OfflineEarning handler.
+                case PopupName.IAPStore:
+                    rewardedActions = Singleton<ViewController>.Instance.GetPopup<PopupIAPShop>(PopupName.IAPStore).AddReward;
+                    break;
+                case PopupName.WatchWicketAd:
+                    rewardedActions = Singleton<ViewController>.Instance.GetPopup<PopupWatchWicketAd>(PopupName.WatchWicketAd).FillWicketBar;
+                    break;
+                // Info is ModuleUpgrade's free upgrade video.
+                case PopupName.Info:
+                    rewardedActions = ((ModuleUpgrade)Singleton<ViewController>.Instance.GetScreen<ScreenMainMenu>(ScreenName.Main).upgrades).ApplyUpgrade;
+                    break;
+                // Other popup names have no reward and leave the previous delegate in place.
                 default:
                     break;
             }

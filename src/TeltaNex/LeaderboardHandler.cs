@@ -1,6 +1,4 @@
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
-using RGPlugins_Google_Analytics;
 using ToastPlugin;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;

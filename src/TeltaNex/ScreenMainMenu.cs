@@ -108,6 +108,17 @@ namespace TeltaNex
             }
         }
 
+        /// <summary>
+        /// The ball counter's button: WicketBarFull while every ball is there, else WatchWicketAd.
+        /// </summary>
+        public void OnWicketHolder()
+        {
+            if (Singleton<Data>.Instance.sessionData.GetBallCount() >= Singleton<Data>.Instance.sessionData.GetTotalBallCount())
+                Singleton<ViewController>.Instance.ShowPopup(PopupName.WicketBarFull);
+            else
+                Singleton<ViewController>.Instance.ShowPopup(PopupName.WatchWicketAd);
+        }
+
         private void Init()
         {
             upgrades.Show();

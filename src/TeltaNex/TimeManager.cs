@@ -78,10 +78,9 @@ namespace TeltaNex
                     print("Difference in hours: " + difference.Hours);
                     print("Difference in hours: " + difference.Days);
 
-                    // Only Seconds has factor 1, so hours count 60 and days 1440 while minutes
-                    // count 60. For 1 h 2 min 5 s this gives 60 + 120 + 5 = 185. Offline earnings
-                    // and the countdown below both depend on this value.
-                    SecondsPassed = difference.Days * 60 * 24 + difference.Hours * 60 + difference.Minutes * 60 + difference.Seconds;
+                    // The whole time away in seconds; offline earnings and the countdown below
+                    // both depend on this value.
+                    SecondsPassed = (int)difference.TotalSeconds;
 
                     // Offline earnings are offered only after the upgrade screen has been shown
                     // once; the threshold is compared in minutes, as SecondsPassed / 60.
@@ -184,7 +183,7 @@ namespace TeltaNex
                 print("Difference in hours: " + difference.Hours);
                 print("Difference in hours: " + difference.Days);
 
-                SecondsPassed = difference.Days * 60 * 24 + difference.Hours * 60 + difference.Minutes * 60 + difference.Seconds;
+                SecondsPassed = (int)difference.TotalSeconds;
 
                 if(EncryptedPrefs.GetInt("IsUpgradeShown") == 1)
                 {

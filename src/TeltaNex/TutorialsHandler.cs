@@ -1,11 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Cinemachine;
-using DG.Tweening;
-using TeltaNex.UISystem;
+using UISystem;
 using UnityEngine.UI;
-using DarkTonic.MasterAudio;
 using TeltaNex;
 
 namespace TeltaNex
@@ -385,6 +382,15 @@ namespace TeltaNex
 
             Data.Instance.sessionData.SetCurrentTutorialNumber(Data.Instance.sessionData.GetCurrentTutorialNumber() + 1);
 
+        }
+
+        public void OnUpgradeAction()
+        {
+            HideActiveTutorial();
+
+            isTutorialActive = false;
+
+            EncryptedPrefs.SetInt("IsUpgradeShown", 1);
         }
 
         #endregion

@@ -1,4 +1,3 @@
-using UnityEngine.Serialization;
 
 namespace UnityEngine.UI.Extensions
 {

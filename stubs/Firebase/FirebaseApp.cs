@@ -1,0 +1,23 @@
+// Stand-in for Firebase App (Firebase.FirebaseApp, Firebase.DependencyStatus): every dependency is
+// present here, so the check answers Available. As with the real SDK, the answer is a Task, and a
+// ContinueWith on it runs on a thread-pool thread, not on the main loop.
+using System.Threading.Tasks;
+using UnityEngine;
+
+namespace Firebase
+{
+    public enum DependencyStatus
+    {
+        Available,
+        UnavailableOther
+    }
+
+    public sealed class FirebaseApp
+    {
+        public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
+        {
+            Debug.Log("Firebase: dependencies checked: " + DependencyStatus.Available);
+            return Task.FromResult(DependencyStatus.Available);
+        }
+    }
+}

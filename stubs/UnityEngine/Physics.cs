@@ -1,0 +1,739 @@
+// Stand-in for the Unity engine: plain physics. Rigidbodies are integrated each fixed step with
+// gravity and drag; a moving body's sphere meets solid axis-aligned boxes (push-out and bounce);
+// triggers report overlaps; raycasts test boxes and spheres.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum ForceMode
+    {
+        Force = 0,
+        Impulse = 1,
+        VelocityChange = 2,
+        Acceleration = 5
+    }
+
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0,
+        FreezePositionX = 2,
+        FreezePositionY = 4,
+        FreezePositionZ = 8,
+        FreezeRotationX = 16,
+        FreezeRotationY = 32,
+        FreezeRotationZ = 64,
+        FreezePosition = 14,
+        FreezeRotation = 112,
+        FreezeAll = 126
+    }
+
+    public enum CollisionDetectionMode
+    {
+        Discrete,
+        Continuous,
+        ContinuousDynamic,
+        ContinuousSpeculative
+    }
+
+    public enum RigidbodyInterpolation
+    {
+        None,
+        Interpolate,
+        Extrapolate
+    }
+
+    public enum PhysicMaterialCombine
+    {
+        Average = 0,
+        Minimum = 2,
+        Multiply = 1,
+        Maximum = 3
+    }
+
+    public enum QueryTriggerInteraction
+    {
+        UseGlobal,
+        Ignore,
+        Collide
+    }
+
+    public class PhysicMaterial : Object
+    {
+        public float bounciness;
+        public float dynamicFriction = 0.6f;
+        public float staticFriction = 0.6f;
+        public PhysicMaterialCombine bounceCombine = PhysicMaterialCombine.Average;
+        public PhysicMaterialCombine frictionCombine = PhysicMaterialCombine.Average;
+
+        public PhysicMaterial() { }
+
+        public PhysicMaterial(string name)
+        {
+            objectName = name;
+        }
+    }
+
+    [Serializable]
+    public struct LayerMask
+    {
+        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+
+        int mask;
+
+        public int value
+        {
+            get => mask;
+            set => mask = value;
+        }
+
+        public static implicit operator int(LayerMask mask) => mask.mask;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { mask = intVal };
+
+        public static int NameToLayer(string layerName)
+        {
+            for (int i = 0; i < builtIn.Length; i++)
+            {
+                if (builtIn[i].Length > 0 && builtIn[i] == layerName) return i;
+            }
+            return -1;
+        }
+
+        public static string LayerToName(int layer) => layer >= 0 && layer < builtIn.Length ? builtIn[layer] : "";
+
+        public static int GetMask(params string[] layerNames)
+        {
+            int m = 0;
+            foreach (string n in layerNames)
+            {
+                int layer = NameToLayer(n);
+                if (layer >= 0) m |= 1 << layer;
+            }
+            return m;
+        }
+    }
+
+    public struct Ray
+    {
+        Vector3 dir;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            dir = direction.normalized;
+        }
+
+        public Vector3 origin { get; set; }
+
+        public Vector3 direction
+        {
+            get => dir;
+            set => dir = value.normalized;
+        }
+
+        public Vector3 GetPoint(float distance) => origin + dir * distance;
+
+        public override string ToString() => "Origin: " + origin + ", Dir: " + dir;
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; internal set; }
+        public Transform transform => collider != null ? collider.transform : null;
+        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point { get; internal set; }
+        public Vector3 normal { get; internal set; }
+        public Collider thisCollider { get; internal set; }
+        public Collider otherCollider { get; internal set; }
+        public float separation { get; internal set; }
+    }
+
+    public class Collision
+    {
+        internal ContactPoint[] contactPoints;
+
+        public Collider collider { get; internal set; }
+        public Rigidbody rigidbody { get; internal set; }
+        public Vector3 relativeVelocity { get; internal set; }
+        public Vector3 impulse { get; internal set; }
+        public GameObject gameObject => collider != null ? collider.gameObject : null;
+        public Transform transform => collider != null ? collider.transform : null;
+        public ContactPoint[] contacts => contactPoints;
+        public int contactCount => contactPoints.Length;
+        public ContactPoint GetContact(int index) => contactPoints[index];
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public Vector3 angularVelocity;
+        public float mass = 1f;
+        public float drag;
+        public float angularDrag = 0.05f;
+        public bool useGravity = true;
+        public bool isKinematic;
+        public float maxAngularVelocity = 7f;
+        public bool detectCollisions = true;
+        public bool freezeRotation;
+        public RigidbodyConstraints constraints;
+        public CollisionDetectionMode collisionDetectionMode;
+        public RigidbodyInterpolation interpolation;
+        public Vector3 centerOfMass;
+        bool sleeping;
+
+        [NonSerialized] internal Vector3 pendingForce, pendingAcceleration, pendingImpulse, pendingVelocityChange;
+        [NonSerialized] internal Vector3 pendingTorque, pendingAngularImpulse;
+
+        public Vector3 position
+        {
+            get => transform.position;
+            set => transform.position = value;
+        }
+
+        public Quaternion rotation
+        {
+            get => transform.rotation;
+            set => transform.rotation = value;
+        }
+
+        public void MovePosition(Vector3 position) => transform.position = position;
+        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
+
+        // Forces are gathered and applied at the next fixed step, as in Unity.
+        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
+
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            if (isKinematic) return;
+            sleeping = false;
+            switch (mode)
+            {
+                case ForceMode.Force: pendingForce += force; break;
+                case ForceMode.Acceleration: pendingAcceleration += force; break;
+                case ForceMode.Impulse: pendingImpulse += force; break;
+                case ForceMode.VelocityChange: pendingVelocityChange += force; break;
+            }
+        }
+
+        public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z), ForceMode.Force);
+        public void AddForce(float x, float y, float z, ForceMode mode) => AddForce(new Vector3(x, y, z), mode);
+        public void AddRelativeForce(Vector3 force) => AddForce(transform.TransformDirection(force), ForceMode.Force);
+        public void AddRelativeForce(Vector3 force, ForceMode mode) => AddForce(transform.TransformDirection(force), mode);
+
+        public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
+
+        // The body is taken as a unit sphere of inertia: torque / mass.
+        public void AddTorque(Vector3 torque, ForceMode mode)
+        {
+            if (isKinematic) return;
+            sleeping = false;
+            switch (mode)
+            {
+                case ForceMode.Force: pendingTorque += torque / mass; break;
+                case ForceMode.Acceleration: pendingTorque += torque; break;
+                case ForceMode.Impulse: pendingAngularImpulse += torque / mass; break;
+                case ForceMode.VelocityChange: pendingAngularImpulse += torque; break;
+            }
+        }
+
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
+        {
+            Vector3 d = position - explosionPosition;
+            float dist = d.magnitude;
+            if (dist > explosionRadius) return;
+            AddForce(d.normalized * explosionForce * (1f - dist / Math.Max(explosionRadius, 1E-05f)), ForceMode.Impulse);
+        }
+
+        public void Sleep()
+        {
+            sleeping = true;
+            velocity = Vector3.zero;
+            angularVelocity = Vector3.zero;
+        }
+
+        public void WakeUp() => sleeping = false;
+        public bool IsSleeping() => sleeping;
+
+        internal void Integrate(float dt)
+        {
+            if (isKinematic || sleeping)
+            {
+                ClearPending();
+                return;
+            }
+            float m = mass > 0f ? mass : 1f;
+            Vector3 v = velocity;
+            if (useGravity) v += Physics.gravity * dt;
+            v += (pendingForce / m + pendingAcceleration) * dt + pendingImpulse / m + pendingVelocityChange;
+            v *= 1f / (1f + drag * dt);
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+            velocity = v;
+
+            Vector3 w = angularVelocity + pendingTorque * dt + pendingAngularImpulse;
+            w *= 1f / (1f + angularDrag * dt);
+            if (freezeRotation || (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation) w = Vector3.zero;
+            if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
+            angularVelocity = w;
+            ClearPending();
+
+            float angle = w.magnitude * dt * Mathf.Rad2Deg;
+            if (angle > 0f)
+            {
+                Transform t = go.transformRef;
+                t.rotation = Quaternion.AngleAxis(angle, w) * t.rotation;
+            }
+        }
+
+        void ClearPending()
+        {
+            pendingForce = pendingAcceleration = pendingImpulse = pendingVelocityChange = Vector3.zero;
+            pendingTorque = pendingAngularImpulse = Vector3.zero;
+        }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public PhysicMaterial sharedMaterial;
+        public float contactOffset = 0.01f;
+
+        public PhysicMaterial material
+        {
+            get => sharedMaterial;
+            set => sharedMaterial = value;
+        }
+
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parentRef)
+                {
+                    foreach (Component c in t.go.components)
+                    {
+                        if (c is Rigidbody rb && !rb.destroyed) return rb;
+                    }
+                }
+                return null;
+            }
+        }
+
+        internal bool Live => !destroyed && enabled && go != null && Engine.ActiveInHierarchy(go);
+
+        public Bounds bounds
+        {
+            get
+            {
+                Physics.Shape s = Physics.ShapeOf(this);
+                return new Bounds((s.min + s.max) / 2f, s.max - s.min);
+            }
+        }
+
+        public Vector3 ClosestPoint(Vector3 position)
+        {
+            Physics.Shape s = Physics.ShapeOf(this);
+            if (s.sphere)
+            {
+                Vector3 d = position - s.center;
+                return d.magnitude <= s.radius ? position : s.center + d.normalized * s.radius;
+            }
+            return Vector3.Max(s.min, Vector3.Min(s.max, position));
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center;
+        public Vector3 size = Vector3.one;
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+    }
+
+    public struct Bounds
+    {
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            this.center = center;
+            this.size = size;
+        }
+
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; }
+        public Vector3 extents => size / 2f;
+        public Vector3 min => center - extents;
+        public Vector3 max => center + extents;
+
+        public bool Contains(Vector3 point)
+        {
+            Vector3 a = min, b = max;
+            return point.x >= a.x && point.x <= b.x && point.y >= a.y && point.y <= b.y && point.z >= a.z && point.z <= b.z;
+        }
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = ~(1 << 2);
+        public const int AllLayers = ~0;
+        public const int IgnoreRaycastLayer = 4;
+
+        public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+        public static float bounceThreshold = 2f;
+        public static bool queriesHitTriggers = true;
+
+        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        static readonly HashSet<(Collider, Collider)> overlapping = new HashSet<(Collider, Collider)>();
+
+        internal struct Shape
+        {
+            public Collider collider;
+            public bool sphere;
+            public Vector3 center;
+            public float radius;
+            public Vector3 min, max;
+        }
+
+        // Boxes stay axis-aligned: position + center * scale, size * lossy scale.
+        internal static Shape ShapeOf(Collider c)
+        {
+            Transform t = c.go.transformRef;
+            Vector3 scale = t.lossyScale;
+            Vector3 abs = new Vector3(Math.Abs(scale.x), Math.Abs(scale.y), Math.Abs(scale.z));
+            Shape s = new Shape { collider = c };
+            if (c is SphereCollider sc)
+            {
+                s.sphere = true;
+                s.center = t.position + Vector3.Scale(sc.center, scale);
+                s.radius = sc.radius * Math.Max(abs.x, Math.Max(abs.y, abs.z));
+                Vector3 r = new Vector3(s.radius, s.radius, s.radius);
+                s.min = s.center - r;
+                s.max = s.center + r;
+            }
+            else
+            {
+                BoxCollider bc = c as BoxCollider;
+                Vector3 center = bc != null ? bc.center : Vector3.zero;
+                Vector3 size = bc != null ? bc.size : Vector3.one;
+                s.center = t.position + Vector3.Scale(center, scale);
+                Vector3 half = Vector3.Scale(new Vector3(Math.Abs(size.x), Math.Abs(size.y), Math.Abs(size.z)), abs) / 2f;
+                s.min = s.center - half;
+                s.max = s.center + half;
+            }
+            return s;
+        }
+
+        static bool Overlap(Shape a, Shape b)
+        {
+            if (a.sphere && b.sphere) return (a.center - b.center).sqrMagnitude <= (a.radius + b.radius) * (a.radius + b.radius);
+            if (a.sphere || b.sphere)
+            {
+                Shape sp = a.sphere ? a : b, box = a.sphere ? b : a;
+                Vector3 q = Vector3.Max(box.min, Vector3.Min(box.max, sp.center));
+                return (q - sp.center).sqrMagnitude <= sp.radius * sp.radius;
+            }
+            return a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y && a.min.z <= b.max.z && a.max.z >= b.min.z;
+        }
+
+        internal static void ClearContacts()
+        {
+            touching.Clear();
+            overlapping.Clear();
+        }
+
+        internal static void Step(float dt)
+        {
+            List<Collider> live = new List<Collider>();
+            foreach (Collider c in Engine.colliders.ToArray())
+            {
+                if (c.Live) live.Add(c);
+            }
+            Dictionary<Collider, Rigidbody> owner = new Dictionary<Collider, Rigidbody>();
+            List<Shape> statics = new List<Shape>();
+            foreach (Collider c in live)
+            {
+                Rigidbody rb = c.attachedRigidbody;
+                if (rb != null) owner[c] = rb;
+                if (rb == null || rb.isKinematic) statics.Add(ShapeOf(c));
+            }
+
+            HashSet<(Collider, Collider)> nowTouching = new HashSet<(Collider, Collider)>();
+            HashSet<(Collider, Collider)> nowOverlapping = new HashSet<(Collider, Collider)>();
+            List<(Collider, Collider, Vector3, Vector3, Vector3)> contacts = new List<(Collider, Collider, Vector3, Vector3, Vector3)>();
+
+            foreach (Rigidbody rb in Engine.bodies.ToArray())
+            {
+                if (rb.destroyed || !Engine.ActiveInHierarchy(rb.go)) continue;
+                List<Collider> own = new List<Collider>();
+                foreach (Collider c in live)
+                {
+                    if (owner.TryGetValue(c, out Rigidbody o) && o == rb) own.Add(c);
+                }
+                bool moving = !rb.isKinematic;
+                rb.Integrate(dt);
+                Transform t = rb.go.transformRef;
+                Vector3 move = moving ? rb.velocity * dt : Vector3.zero;
+                float radius = 0.5f;
+                foreach (Collider c in own)
+                {
+                    if (c is SphereCollider && !c.isTrigger) radius = ShapeOf(c).radius;
+                }
+                int steps = Math.Max(1, Math.Min(200, (int)Math.Ceiling(move.magnitude / Math.Max(radius * 0.5f, 0.01f))));
+                for (int s = 0; s < steps; s++)
+                {
+                    // Each part of the step moves with the velocity as it is after any bounce so far.
+                    if (moving) t.position += rb.velocity * (dt / steps);
+                    foreach (Collider c in own)
+                    {
+                        Shape mine = ShapeOf(c);
+                        foreach (Shape other in statics)
+                        {
+                            if (other.collider == c || (owner.TryGetValue(other.collider, out Rigidbody ob) && ob == rb)) continue;
+                            if (c.isTrigger || other.collider.isTrigger)
+                            {
+                                if (Overlap(mine, other)) nowOverlapping.Add(TriggerKey(c, other.collider));
+                                continue;
+                            }
+                            if (!moving || !mine.sphere || other.sphere || !rb.detectCollisions) continue;
+                            SphereBox(rb, c, ref mine, other, contacts, nowTouching);
+                        }
+                    }
+                }
+            }
+
+            // Contacts ended this step.
+            foreach (var pair in touching)
+            {
+                if (!nowTouching.Contains(pair)) SendCollision("OnCollisionExit", pair.Item1, pair.Item2, Vector3.zero, Vector3.zero, Vector3.zero);
+            }
+            foreach (var c in contacts)
+            {
+                string message = touching.Contains(Key(c.Item1, c.Item2)) ? "OnCollisionStay" : "OnCollisionEnter";
+                SendCollision(message, c.Item1, c.Item2, c.Item3, c.Item4, c.Item5);
+            }
+            touching.Clear();
+            touching.UnionWith(nowTouching);
+
+            foreach (var pair in nowOverlapping)
+            {
+                if (overlapping.Contains(pair)) continue;
+                Collider a = pair.Item1, b = pair.Item2;
+                if (a.destroyed || b.destroyed) continue;
+                SendTrigger(a, b);
+                SendTrigger(b, a);
+            }
+            overlapping.Clear();
+            overlapping.UnionWith(nowOverlapping);
+        }
+
+        static (Collider, Collider) Key(Collider a, Collider b) => (a, b);
+
+        static (Collider, Collider) TriggerKey(Collider a, Collider b) => a.instanceId < b.instanceId ? (a, b) : (b, a);
+
+        // Pushes the body's sphere out of a solid box and reflects the velocity going into it.
+        static bool SphereBox(Rigidbody rb, Collider mineCollider, ref Shape mine, Shape box, List<(Collider, Collider, Vector3, Vector3, Vector3)> contacts, HashSet<(Collider, Collider)> nowTouching)
+        {
+            Vector3 c = mine.center;
+            Vector3 q = Vector3.Max(box.min, Vector3.Min(box.max, c));
+            Vector3 d = c - q;
+            float dist = d.magnitude;
+            float skin = mineCollider.contactOffset;
+            if (dist > mine.radius + skin) return false;
+            Vector3 normal;
+            float depth;
+            if (dist > 1E-06f)
+            {
+                normal = d / dist;
+                depth = mine.radius - dist;
+            }
+            else
+            {
+                // Centre inside the box: out along the axis of least penetration.
+                float[] pen = { c.x - box.min.x, box.max.x - c.x, c.y - box.min.y, box.max.y - c.y, c.z - box.min.z, box.max.z - c.z };
+                Vector3[] axes = { Vector3.left, Vector3.right, Vector3.down, Vector3.up, Vector3.back, Vector3.forward };
+                int best = 0;
+                for (int i = 1; i < 6; i++)
+                {
+                    if (pen[i] < pen[best]) best = i;
+                }
+                normal = axes[best];
+                depth = pen[best] + mine.radius;
+                q = c - normal * pen[best];
+            }
+            Vector3 relative = rb.velocity;
+            if (depth > 0f)
+            {
+                rb.go.transformRef.position += normal * depth;
+                mine = ShapeOf(mineCollider);
+            }
+            float vn = Vector3.Dot(rb.velocity, normal);
+            if (vn < 0f)
+            {
+                float e = vn < -bounceThreshold ? Bounce(mineCollider.sharedMaterial, box.collider.sharedMaterial) : 0f;
+                rb.velocity -= (1f + e) * vn * normal;
+            }
+            var key = Key(mineCollider, box.collider);
+            if (nowTouching.Add(key)) contacts.Add((mineCollider, box.collider, q, normal, relative));
+            return true;
+        }
+
+        static float Bounce(PhysicMaterial a, PhysicMaterial b)
+        {
+            float ea = a != null ? a.bounciness : 0f, eb = b != null ? b.bounciness : 0f;
+            PhysicMaterialCombine ca = a != null ? a.bounceCombine : PhysicMaterialCombine.Average;
+            PhysicMaterialCombine cb = b != null ? b.bounceCombine : PhysicMaterialCombine.Average;
+            PhysicMaterialCombine mode = (PhysicMaterialCombine)Math.Max((int)ca, (int)cb);
+            switch (mode)
+            {
+                case PhysicMaterialCombine.Maximum: return Math.Max(ea, eb);
+                case PhysicMaterialCombine.Minimum: return Math.Min(ea, eb);
+                case PhysicMaterialCombine.Multiply: return ea * eb;
+                default: return (ea + eb) / 2f;
+            }
+        }
+
+        static void SendCollision(string message, Collider body, Collider other, Vector3 point, Vector3 normal, Vector3 relative)
+        {
+            if (body.destroyed || other.destroyed) return;
+            Rigidbody rb = body.attachedRigidbody;
+            Collision toBody = new Collision
+            {
+                collider = other,
+                rigidbody = other.attachedRigidbody,
+                relativeVelocity = relative,
+                contactPoints = new[] { new ContactPoint { point = point, normal = normal, thisCollider = body, otherCollider = other } }
+            };
+            Collision toOther = new Collision
+            {
+                collider = body,
+                rigidbody = rb,
+                relativeVelocity = relative,
+                contactPoints = new[] { new ContactPoint { point = point, normal = -normal, thisCollider = other, otherCollider = body } }
+            };
+            SendTo(body.go, rb != null ? rb.go : null, message, toBody);
+            SendTo(other.go, other.attachedRigidbody?.go, message, toOther);
+        }
+
+        static void SendTrigger(Collider self, Collider other)
+        {
+            Rigidbody rb = self.attachedRigidbody;
+            SendTo(self.go, rb != null ? rb.go : null, "OnTriggerEnter", other);
+        }
+
+        static void SendTo(GameObject go, GameObject bodyGo, string message, object arg)
+        {
+            foreach (GameObject target in bodyGo != null && bodyGo != go ? new[] { go, bodyGo } : new[] { go })
+            {
+                if (target.destroyed || !Engine.ActiveInHierarchy(target)) continue;
+                foreach (Component c in target.components.ToArray())
+                {
+                    if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Engine.Send(mb, message, arg, true);
+                }
+            }
+        }
+
+        // ---- queries ----
+
+        public static bool Raycast(Vector3 origin, Vector3 direction) => Cast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers, out _);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Cast(origin, direction, maxDistance, DefaultRaycastLayers, out _);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Cast(origin, direction, maxDistance, layerMask, out _);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Cast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Cast(origin, direction, maxDistance, DefaultRaycastLayers, out hitInfo);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => Cast(origin, direction, maxDistance, layerMask, out hitInfo);
+        public static bool Raycast(Ray ray) => Cast(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers, out _);
+        public static bool Raycast(Ray ray, float maxDistance) => Cast(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers, out _);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Cast(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Cast(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers, out hitInfo);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => Cast(ray.origin, ray.direction, maxDistance, layerMask, out hitInfo);
+
+        public static bool Linecast(Vector3 start, Vector3 end) => Linecast(start, end, out _, DefaultRaycastLayers);
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask) => Linecast(start, end, out _, layerMask);
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) => Linecast(start, end, out hitInfo, DefaultRaycastLayers);
+
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
+        {
+            Vector3 d = end - start;
+            return Cast(start, d, d.magnitude, layerMask, out hitInfo);
+        }
+
+        static bool Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, out RaycastHit hitInfo)
+        {
+            hitInfo = default;
+            Vector3 dir = direction.normalized;
+            if (dir == Vector3.zero) return false;
+            float best = float.PositiveInfinity;
+            foreach (Collider c in Engine.colliders.ToArray())
+            {
+                if (!c.Live || (c.isTrigger && !queriesHitTriggers)) continue;
+                if ((layerMask & (1 << c.go.layer)) == 0) continue;
+                Shape s = ShapeOf(c);
+                if (!RayShape(origin, dir, s, out float dist, out Vector3 normal)) continue;
+                if (dist <= maxDistance && dist < best)
+                {
+                    best = dist;
+                    hitInfo = new RaycastHit { point = origin + dir * dist, normal = normal, distance = dist, collider = c };
+                }
+            }
+            return best < float.PositiveInfinity;
+        }
+
+        static bool RayShape(Vector3 o, Vector3 dir, Shape s, out float dist, out Vector3 normal)
+        {
+            dist = 0f;
+            normal = Vector3.zero;
+            if (s.sphere)
+            {
+                Vector3 m = o - s.center;
+                float b = Vector3.Dot(m, dir);
+                float cc = Vector3.Dot(m, m) - s.radius * s.radius;
+                if (cc > 0f && b > 0f) return false;
+                float disc = b * b - cc;
+                if (disc < 0f) return false;
+                dist = -b - (float)Math.Sqrt(disc);
+                if (dist < 0f) return false;
+                normal = (o + dir * dist - s.center).normalized;
+                return true;
+            }
+            // Slab test; a ray starting inside a box does not hit it (as in Unity).
+            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+            int axis = -1;
+            for (int i = 0; i < 3; i++)
+            {
+                float oi = o[i], di = dir[i], lo = s.min[i], hi = s.max[i];
+                if (Math.Abs(di) < 1E-12f)
+                {
+                    if (oi < lo || oi > hi) return false;
+                    continue;
+                }
+                float t1 = (lo - oi) / di, t2 = (hi - oi) / di;
+                if (t1 > t2) (t1, t2) = (t2, t1);
+                if (t1 > tmin)
+                {
+                    tmin = t1;
+                    axis = i;
+                }
+                if (t2 < tmax) tmax = t2;
+                if (tmin > tmax) return false;
+            }
+            if (tmin < 0f || axis < 0) return false;
+            dist = tmin;
+            Vector3 n = Vector3.zero;
+            n[axis] = dir[axis] > 0f ? -1f : 1f;
+            normal = n;
+            return true;
+        }
+    }
+}
