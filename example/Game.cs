@@ -73,11 +73,15 @@ namespace Example
 
         void LoadAssets()
         {
+            // The repository's src/Data, found above the program (or else the working directory).
             string dir = null;
-            for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null && dir == null; d = d.Parent)
+            foreach (string start in new[] { AppContext.BaseDirectory, Environment.CurrentDirectory })
             {
-                if (Directory.Exists(Path.Combine(d.FullName, "src", "Data")))
-                    dir = Path.Combine(d.FullName, "src", "Data");
+                for (DirectoryInfo d = new DirectoryInfo(start); d != null && dir == null; d = d.Parent)
+                {
+                    if (Directory.Exists(Path.Combine(d.FullName, "src", "Data")))
+                        dir = Path.Combine(d.FullName, "src", "Data");
+                }
             }
             if (dir == null)
                 throw new DirectoryNotFoundException("src/Data not found above " + AppContext.BaseDirectory);
@@ -157,7 +161,7 @@ namespace Example
             {
                 if (e is TargetInvocationException && e.InnerException != null)
                     e = e.InnerException;
-                Print("error: " + e.GetType().Name + ": " + e.Message);
+                Print("error: " + (e.GetType() == typeof(Exception) ? "" : e.GetType().Name + ": ") + e.Message);
             }
         }
 
@@ -209,7 +213,8 @@ namespace Example
 
         /// <summary>
         /// The TYPE asset, else the active component of that type (or a subclass): one in an open
-        /// popup first, then one that an active button calls METHOD on, then the exact type.
+        /// popup first, then one that an active button calls METHOD on, then the exact type. When
+        /// buttons call METHOD on it but none is shown and interactable, nothing can press it.
         /// </summary>
         object FindTarget(string typeName, string methodName)
         {
@@ -218,17 +223,16 @@ namespace Example
                 if (asset.GetType().Name == typeName)
                     return asset;
             }
-            List<Component> all = Components().ToList();
-            HashSet<Component> called = new HashSet<Component>(all.OfType<ButtonCall>()
-                .Where(c => c.method == methodName && c.target != null && c.GetComponent<Button>().interactable)
-                .Select(c => c.target));
+            List<ButtonCall> buttons = UnityEngine.Object.FindObjectsOfType<ButtonCall>(true).Where(c => c.method == methodName && c.target != null).ToList();
+            HashSet<Component> pressable = new HashSet<Component>(buttons
+                .Where(c => c.gameObject.activeInHierarchy && c.GetComponent<Button>().interactable).Select(c => c.target));
             Component best = null;
             int bestScore = -1;
-            foreach (Component c in all)
+            foreach (Component c in Components())
             {
                 if (!IsA(c.GetType(), typeName) || (c is Behaviour b && !b.enabled))
                     continue;
-                int score = (OpenPopup(c) != null ? 4 : 0) + (called.Contains(c) ? 2 : 0) + (c.GetType().Name == typeName ? 1 : 0);
+                int score = (OpenPopup(c) != null ? 4 : 0) + (pressable.Contains(c) ? 2 : 0) + (c.GetType().Name == typeName ? 1 : 0);
                 if (score > bestScore)
                 {
                     best = c;
@@ -236,7 +240,10 @@ namespace Example
                 }
             }
             if (best == null)
-                throw new ArgumentException("no active " + typeName);
+                throw new Exception("no active " + typeName);
+            // A button that is hidden or off can't be pressed.
+            if (buttons.Any(c => c.target == best) && !pressable.Contains(best))
+                throw new Exception("the button for " + typeName + "." + methodName + " is hidden or not interactable");
             return best;
         }
 

@@ -243,17 +243,17 @@ namespace Example
         }
 
         /// <summary>
-        /// A road prefab: its ground, the PoolBlock trigger across its middle that recycles the
-        /// road behind the ball, and the obstacles of its kind. The first two are starting roads.
+        /// A road prefab: its ground, the PoolBlock trigger just past its far end (the ball is on
+        /// the next road by then) that recycles the road furthest behind the ball, and the obstacles of its kind. The pitch ground before
+        /// the roads is the starting area, so no road is a starting road.
         /// </summary>
         static GameObject Road(RoadType type, Transform prefabs)
         {
             Transform road = Go(type.ToString(), prefabs).transform;
             RoadBlockType block = road.gameObject.Add<RoadBlockType>();
             block.roadBlockType = type;
-            block.intialRoad = type == RoadType.City1 || type == RoadType.City2;
             Box(road, "Ground", new Vector3(0, -0.5f, RoadLength / 2), new Vector3(800, 1, RoadLength), "Ground");
-            Box(road, "PoolBlock", new Vector3(0, 2000, RoadLength / 2), new Vector3(800, 4000, 10), "PoolBlock", true);
+            Box(road, "PoolBlock", new Vector3(0, 2000, RoadLength + 10), new Vector3(800, 4000, 10), "PoolBlock", true);
             block.CollisionObject = Go("CollisionObject", road, new Vector3(2, 0, RoadLength / 2));
 
             switch (type)
@@ -419,14 +419,14 @@ namespace Example
             bats.bats = Enumerable.Range(0, Bats).Select(i =>
             {
                 GameObject bat = Button(bats.transform, "Bat" + i, bats, "OnSelectBat").gameObject;
-                Text(Go("Selected", bat.transform).transform, "Label", "bat " + i + " selected");
+                Selected(bat, "bat " + i + " selected");
                 return bat;
             }).ToArray();
             ModuleBallSelection balls = Make<ModuleBallSelection>("Balls", shop.transform);
             balls.balls = Enumerable.Range(0, Balls).Select(i =>
             {
                 GameObject ball = Button(balls.transform, "Ball" + i, balls, "OnSelectBall").gameObject;
-                Text(Go("Selected", ball.transform).transform, "Label", "ball " + i + " selected");
+                Selected(ball, "ball " + i + " selected");
                 Go("Lock", ball.transform).Add<Image>();
                 return ball;
             }).ToArray();
@@ -563,12 +563,22 @@ namespace Example
         {
             GameObject entry = Go(name, roster.transform);
             entry.Add<Image>();
-            Go("Highlight", entry.transform);
+            Go("Highlight", entry.transform).SetActive(false);
             Text(Button(entry.transform, "Buy", roster, "OnBuyCharacter").transform, name, "");
-            Text(Button(entry.transform, "SelectedTag").transform, "Label", name + " selected");
+            Button tag = Button(entry.transform, "SelectedTag");
+            Text(tag.transform, "Label", name + " selected");
+            tag.gameObject.SetActive(false);
             Button(entry.transform, "Select", roster, "OnSelectCharacter");
             Image(entry.transform, "Lock");
             return entry;
+        }
+
+        /// <summary>The selection mark (child 0), hidden until the module marks it.</summary>
+        static void Selected(GameObject item, string text)
+        {
+            GameObject mark = Go("Selected", item.transform);
+            Text(mark.transform, "Label", text);
+            mark.SetActive(false);
         }
 
         static ChallenegeItem ChallengeRow(Transform prefabs)

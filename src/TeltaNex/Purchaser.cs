@@ -71,17 +71,6 @@ namespace TeltaNex
 
         void Start()
         {
-            if (storeController == null)
-            {
-                InitializePurchasing();
-            }
-        }
-
-        void InitializePurchasing()
-        {
-            if (IsInitialized())
-                return;
-
             ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
 
             builder.AddProduct(kDiamondPack1, ProductType.Consumable);

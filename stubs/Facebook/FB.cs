@@ -24,20 +24,13 @@ namespace Facebook.Unity
 
     public enum HttpMethod
     {
-        GET,
-        POST
+        GET
     }
 
     public static class FB
     {
         static bool initCalled;
-        static bool initialized;
         static string loggedInUserId;
-
-        public static bool IsInitialized
-        {
-            get { return initialized; }
-        }
 
         public static bool IsLoggedIn
         {
@@ -55,7 +48,6 @@ namespace Facebook.Unity
             initCalled = true;
             SdkCallbacks.Later(() =>
             {
-                initialized = true;
                 loggedInUserId = ReadSession();
                 Debug.Log("Facebook: initialized, " + (IsLoggedIn ? "signed in as " + loggedInUserId : "not signed in"));
                 if (onInitComplete != null)
@@ -266,7 +258,6 @@ namespace Facebook.Unity
         internal static void Reset()
         {
             initCalled = false;
-            initialized = false;
             loggedInUserId = null;
         }
     }

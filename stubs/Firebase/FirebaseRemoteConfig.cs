@@ -20,11 +20,6 @@ namespace Firebase.RemoteConfig
             this.text = text;
         }
 
-        public string StringValue
-        {
-            get { return text ?? string.Empty; }
-        }
-
         public long LongValue
         {
             get

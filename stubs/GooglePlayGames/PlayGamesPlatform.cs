@@ -122,7 +122,7 @@ namespace GooglePlayGames
         }
     }
 
-    public class PlayGamesLocalUser : ILocalUser
+    internal class PlayGamesLocalUser : ILocalUser
     {
         readonly PlayGamesPlatform platform;
 

@@ -44,21 +44,6 @@ public class IronSource
         }
     }
 
-    public void validateIntegration()
-    {
-        Debug.Log("ironSource: integration " + (initialized ? "valid" : "not initialized"));
-    }
-
-    public void shouldTrackNetworkState(bool track)
-    {
-        Debug.Log("ironSource: network state tracking " + (track ? "on" : "off"));
-    }
-
-    public void onApplicationPause(bool paused)
-    {
-        Debug.Log("ironSource: application " + (paused ? "paused" : "resumed"));
-    }
-
     public void loadBanner(IronSourceBannerSize size, IronSourceBannerPosition position)
     {
         if (!initialized)

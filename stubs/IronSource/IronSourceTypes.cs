@@ -11,16 +11,6 @@ public class IronSourceError
         description = errorDescription;
     }
 
-    public int getCode()
-    {
-        return code;
-    }
-
-    public string getDescription()
-    {
-        return description;
-    }
-
     public override string ToString()
     {
         return code + " : " + description;
@@ -40,21 +30,6 @@ public class IronSourcePlacement
         this.rewardAmount = rewardAmount;
     }
 
-    public string getPlacementName()
-    {
-        return placementName;
-    }
-
-    public string getRewardName()
-    {
-        return rewardName;
-    }
-
-    public int getRewardAmount()
-    {
-        return rewardAmount;
-    }
-
     public override string ToString()
     {
         return placementName + " : " + rewardName + " : " + rewardAmount;
@@ -64,7 +39,6 @@ public class IronSourcePlacement
 public class IronSourceBannerSize
 {
     public static readonly IronSourceBannerSize BANNER = new IronSourceBannerSize("BANNER");
-    public static readonly IronSourceBannerSize SMART = new IronSourceBannerSize("SMART");
 
     IronSourceBannerSize(string description)
     {

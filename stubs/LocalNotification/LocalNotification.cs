@@ -34,7 +34,7 @@ public static class LocalNotification
     public static int ClearedCount { get; private set; }
 
     public static void SendNotification(int id, long delayMs, string title, string message, Color32 bgColor,
-        bool sound = true, bool vibrate = true, bool lights = true, string bigIcon = "")
+        bool sound, bool vibrate, bool lights, string bigIcon)
     {
         scheduled.RemoveAll(n => n.Id == id);
         scheduled.Add(new Notification(id, delayMs, title, message));

@@ -9,21 +9,17 @@ namespace UnityEngine.Purchasing
     public enum ProductType
     {
         Consumable,
-        NonConsumable,
-        Subscription
+        NonConsumable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        NoProductsAvailable
     }
 
     public enum PurchaseFailureReason
@@ -31,11 +27,8 @@ namespace UnityEngine.Purchasing
         PurchasingUnavailable,
         ExistingPurchasePending,
         ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
         PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        DuplicateTransaction
     }
 
     public class ProductDefinition
@@ -48,30 +41,17 @@ namespace UnityEngine.Purchasing
 
         public string id { get; private set; }
 
-        public string storeSpecificId
-        {
-            get { return id; }
-        }
-
         public ProductType type { get; private set; }
     }
 
     public class ProductMetadata
     {
-        public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal price)
+        internal ProductMetadata(string priceString)
         {
             localizedPriceString = priceString;
-            localizedTitle = title;
-            localizedDescription = description;
-            isoCurrencyCode = currencyCode;
-            localizedPrice = price;
         }
 
         public string localizedPriceString { get; private set; }
-        public string localizedTitle { get; private set; }
-        public string localizedDescription { get; private set; }
-        public string isoCurrencyCode { get; private set; }
-        public decimal localizedPrice { get; private set; }
     }
 
     public class Product
@@ -89,14 +69,6 @@ namespace UnityEngine.Purchasing
         {
             get { return true; }
         }
-
-        public bool hasReceipt
-        {
-            get { return receipt != null; }
-        }
-
-        public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
     }
 
     public class ProductCollection
@@ -108,9 +80,9 @@ namespace UnityEngine.Purchasing
             this.products = products.ToList();
         }
 
-        public Product[] all
+        internal bool Contains(Product product)
         {
-            get { return products.ToArray(); }
+            return products.Contains(product);
         }
 
         /// <summary>The product with that id, or null.</summary>

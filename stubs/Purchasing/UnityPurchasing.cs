@@ -1,7 +1,7 @@
 // Stand-in for Unity IAP's store (UnityEngine.Purchasing: StandardPurchasingModule,
 // ConfigurationBuilder, UnityPurchasing, IStoreListener, IStoreController, IExtensionProvider).
 // The store knows the products the builder was given, priced by type (consumable $0.99,
-// non-consumable $1.99, subscription $4.99), and answers on a later frame. It takes no money: every
+// non-consumable $1.99), and answers on a later frame. It takes no money: every
 // purchase fails with PaymentDeclined, unless a test's own code has called
 // StandardPurchasingModule.PayForTests(true); then purchases are paid and go to ProcessPurchase
 // (a non-consumable only once). Without network, initialization waits for the network to come back
@@ -17,13 +17,8 @@ namespace UnityEngine.Purchasing
     {
     }
 
-    public interface IStoreExtension
-    {
-    }
-
     public interface IExtensionProvider
     {
-        T GetExtension<T>() where T : IStoreExtension;
     }
 
     public interface IStoreController
@@ -31,7 +26,6 @@ namespace UnityEngine.Purchasing
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreListener
@@ -119,17 +113,12 @@ namespace UnityEngine.Purchasing
     internal sealed class Store : IStoreController
     {
         internal static readonly HashSet<string> owned = new HashSet<string>();
-        static int lastTransaction;
 
         readonly IStoreListener listener;
         Product inProgress;
 
         internal sealed class Extensions : IExtensionProvider
         {
-            public T GetExtension<T>() where T : IStoreExtension
-            {
-                return default(T);
-            }
         }
 
         internal Store(IStoreListener listener, List<ProductDefinition> definitions)
@@ -142,11 +131,8 @@ namespace UnityEngine.Purchasing
 
         static ProductMetadata Metadata(ProductDefinition definition)
         {
-            decimal price = definition.type == ProductType.Consumable ? 0.99m
-                : definition.type == ProductType.NonConsumable ? 1.99m
-                : 4.99m;
-            return new ProductMetadata("$" + price.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                definition.id, definition.id, "USD", price);
+            decimal price = definition.type == ProductType.Consumable ? 0.99m : 1.99m;
+            return new ProductMetadata("$" + price.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public void InitiatePurchase(string productId)
@@ -156,7 +142,7 @@ namespace UnityEngine.Purchasing
 
         public void InitiatePurchase(Product product)
         {
-            if (product == null || !products.all.Contains(product))
+            if (product == null || !products.Contains(product))
             {
                 Fail(product, PurchaseFailureReason.ProductUnavailable);
                 return;
@@ -184,28 +170,15 @@ namespace UnityEngine.Purchasing
                 }
                 else
                 {
-                    product.transactionID = "T" + (++lastTransaction);
-                    product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + product.transactionID + "\",\"ProductId\":\"" + id + "\"}";
                     if (product.definition.type != ProductType.Consumable)
                     {
                         owned.Add(id);
                     }
                     Debug.Log("Store: " + id + " paid (" + product.metadata.localizedPriceString + ")");
-                    PurchaseProcessingResult result = listener.ProcessPurchase(new PurchaseEventArgs(product));
-                    if (result == PurchaseProcessingResult.Complete)
-                    {
-                        inProgress = null;
-                    }
+                    inProgress = null;
+                    listener.ProcessPurchase(new PurchaseEventArgs(product));
                 }
             });
-        }
-
-        public void ConfirmPendingPurchase(Product product)
-        {
-            if (product != null && product == inProgress)
-            {
-                inProgress = null;
-            }
         }
 
         void Finish(Product product, PurchaseFailureReason reason)

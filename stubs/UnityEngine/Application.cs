@@ -43,15 +43,7 @@ namespace UnityEngine
 
         public static string version => "1.0";
         public static string identifier => "com.teltanex.cricket";
-        public static string productName => "Cricket";
-        public static string companyName => "TeltaNex";
-        public static string unityVersion => "2020.3.0f1";
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
         public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static string dataPath { get; internal set; } = Environment.CurrentDirectory;
         public static string persistentDataPath { get; internal set; } = Environment.CurrentDirectory;
 
@@ -59,38 +51,12 @@ namespace UnityEngine
         {
             Debug.Log("OpenURL: " + url);
         }
-
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
-        }
-
-        public static void Quit(int exitCode) => Quit();
-    }
-
-    public enum ScreenOrientation
-    {
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
     {
         public static int width => 1080;
         public static int height => 1920;
-        public static float dpi => 420f;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static Rect safeArea => new Rect(0f, 0f, width, height);
     }
 
     public static class SystemInfo
@@ -110,10 +76,5 @@ namespace UnityEngine
                 return deviceId;
             }
         }
-
-        public static string deviceModel => "Stand-in device";
-        public static string deviceName => Environment.MachineName;
-        public static string operatingSystem => "Android OS (stand-in)";
-        public static int systemMemorySize => 4096;
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: coroutines and the yield instructions (WaitForSeconds,
-// WaitForSecondsRealtime, WaitUntil, WaitWhile, AsyncOperation, nested routines).
+// WaitForSecondsRealtime, AsyncOperation, a nested routine or another coroutine).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,14 +34,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     // Stepped like a nested routine: it waits while keepWaiting is true.
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -53,9 +45,8 @@ namespace UnityEngine
 
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {
+        readonly float waitTime;
         double until = -1;
-
-        public float waitTime { get; set; }
 
         public WaitForSecondsRealtime(float time)
         {
@@ -72,50 +63,11 @@ namespace UnityEngine
                 return false;
             }
         }
-
-        public override void Reset()
-        {
-            until = -1;
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => predicate();
     }
 
     public class AsyncOperation : YieldInstruction
     {
         public virtual bool isDone => true;
-        public virtual float progress => isDone ? 1f : 0f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed;
-
-        internal void RaiseCompleted()
-        {
-            completed?.Invoke(this);
-        }
     }
 
     internal static class Scheduler

@@ -28,7 +28,6 @@ namespace UnityEngine
 
         internal static void Register(GameObject go)
         {
-            go.sceneIndex = activeScene;
             objects.Add(go);
         }
 
@@ -49,11 +48,10 @@ namespace UnityEngine
 
         internal static IEnumerable<Object> FindAll(Type type, bool includeInactive)
         {
-            bool wantGameObject = type.IsAssignableFrom(typeof(GameObject));
             foreach (GameObject go in LiveObjects())
             {
                 if (!includeInactive && !go.activeInHierarchy) continue;
-                if (wantGameObject && type == typeof(GameObject))
+                if (type == typeof(GameObject))
                 {
                     yield return go;
                     continue;
@@ -63,16 +61,6 @@ namespace UnityEngine
                     if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
                 }
             }
-        }
-
-        internal static string PathOf(GameObject go)
-        {
-            string path = go.objectName;
-            for (Transform t = go.transformRef.parentRef; t != null; t = t.parentRef)
-            {
-                path = t.go.objectName + "/" + path;
-            }
-            return path;
         }
 
         internal static bool ActiveInHierarchy(GameObject go)
@@ -106,8 +94,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal static bool HasMessage(object target, string message) => FindMethod(target.GetType(), message, 1) != null;
-
         internal static void Send(object target, string message) => Send(target, message, null, false);
 
         internal static void Send(object target, string message, object arg, bool hasArg)
@@ -133,19 +119,23 @@ namespace UnityEngine
             }
         }
 
+        // Printed like Unity's console: the exception, then the script message it broke out of and
+        // the first frame of the game's own code it came from.
         internal static void LogException(Exception e, string where)
         {
-            string line = e.GetType().Name + ": " + e.Message;
-            string top = e.StackTrace;
-            if (!string.IsNullOrEmpty(top))
+            string top = null;
+            foreach (string raw in (e.StackTrace ?? "").Split('\n'))
             {
-                top = top.Split('\n')[0].Trim();
-                if (top.StartsWith("at ", StringComparison.Ordinal)) top = top.Substring(3);
-                int paren = top.IndexOf(" in ", StringComparison.Ordinal);
-                if (paren > 0) top = top.Substring(0, paren);
+                string frame = raw.Trim();
+                if (frame.StartsWith("at ", StringComparison.Ordinal)) frame = frame.Substring(3);
+                int file = frame.IndexOf(" in ", StringComparison.Ordinal);
+                if (file > 0) frame = frame.Substring(0, file);
+                if (frame.Length == 0 || frame.StartsWith("UnityEngine.", StringComparison.Ordinal) || frame.StartsWith("System.", StringComparison.Ordinal)) continue;
+                top = frame;
+                break;
             }
-            bool same = string.IsNullOrEmpty(top) || top.StartsWith(where, StringComparison.Ordinal);
-            Debug.WriteLine(line + "\n  in " + where + (same ? "" : " (thrown at " + top + ")"));
+            bool same = top == null || top.StartsWith(where, StringComparison.Ordinal);
+            Debug.WriteLine(e.GetType().Name + ": " + e.Message + "\n  in " + where + (same ? "" : " (at " + top + ")"));
         }
 
         // ---- activation ----
@@ -392,7 +382,6 @@ namespace UnityEngine
             delayedDestroy.RemoveAll(p => p.Key.destroyed);
             Compact();
             activeScene = index;
-            Time.levelLoadTime = Time.timeExact;
             suspended++;
             try
             {

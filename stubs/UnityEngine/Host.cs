@@ -105,36 +105,25 @@ namespace UnityEngine
         internal static double fixedTimeExact;
         internal static double deltaTimeExact;
         internal static double fixedAccumulator;
-        internal static double levelLoadTime;
         internal static bool inFixedStep;
         static float scale = 1f;
 
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
         public static float timeScale
         {
             get => scale;
-            set
-            {
-                if (value < 0f || value > 100f) throw new ArgumentException("Time.timeScale is out of range. Needs to be between 0 and 100.");
-                scale = value;
-            }
+            set => scale = Mathf.Clamp(value, 0f, 100f);
         }
 
         public static float deltaTime => inFixedStep ? fixedDeltaTime : (float)deltaTimeExact;
         public static float unscaledDeltaTime => Host.FrameTime;
-        public static float smoothDeltaTime => (float)deltaTimeExact;
         public static float time => inFixedStep ? (float)fixedTimeExact : (float)timeExact;
-        public static float fixedTime => (float)fixedTimeExact;
-        public static float unscaledTime => (float)realtimeExact;
-        public static float realtimeSinceStartup => (float)realtimeExact;
-        public static float timeSinceLevelLoad => (float)(timeExact - levelLoadTime);
 
         internal static void ResetClock()
         {
-            timeExact = realtimeExact = fixedTimeExact = deltaTimeExact = fixedAccumulator = levelLoadTime = 0;
+            timeExact = realtimeExact = fixedTimeExact = deltaTimeExact = fixedAccumulator = 0;
             scale = 1f;
             frameCount = 0;
             fixedDeltaTime = 0.02f;
@@ -175,63 +164,30 @@ namespace UnityEngine
         Mouse2 = 325
     }
 
-    public enum TouchPhase
-    {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
-    }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
-    }
-
+    // A host's taps and keys: each is down during exactly one frame.
     public static class Input
     {
         internal static bool pendingMouseDown;
         internal static readonly List<KeyCode> pendingKeys = new List<KeyCode>();
-        static bool mouseDown, mouseHeld, mouseUp, mouseUpNext;
+        static bool mouseDown;
         static readonly List<KeyCode> keysDown = new List<KeyCode>();
-        static readonly List<KeyCode> keysUp = new List<KeyCode>();
 
         public static Vector3 mousePosition => new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-        public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
-        public static bool GetMouseButtonUp(int button) => button == 0 && mouseUp;
-        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key) || (key == KeyCode.Mouse0 && mouseDown);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key) || (key == KeyCode.Mouse0 && mouseHeld);
-        public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key) || (key == KeyCode.Mouse0 && mouseUp);
-        public static bool anyKeyDown => mouseDown || keysDown.Count > 0;
-        public static bool anyKey => mouseHeld || keysDown.Count > 0;
-        public static int touchCount => mouseHeld ? 1 : 0;
-        public static bool touchSupported => true;
-        public static bool multiTouchEnabled { get; set; } = true;
-
-        public static Touch GetTouch(int index)
-        {
-            if (index != 0 || !mouseHeld) throw new ArgumentException("Index out of bounds.");
-            return new Touch { fingerId = 0, position = mousePosition, phase = TouchPhase.Began };
-        }
+        public static bool GetMouseButton(int button) => button == 0 && mouseDown;
+        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 
         internal static void ResetState()
         {
-            pendingMouseDown = mouseDown = mouseHeld = mouseUp = mouseUpNext = false;
+            pendingMouseDown = mouseDown = false;
             pendingKeys.Clear();
             keysDown.Clear();
-            keysUp.Clear();
         }
 
         internal static void BeginFrame()
         {
-            mouseUp = mouseUpNext;
-            mouseUpNext = false;
-            mouseDown = mouseHeld = pendingMouseDown;
+            mouseDown = pendingMouseDown;
             pendingMouseDown = false;
             keysDown.Clear();
             keysDown.AddRange(pendingKeys);
@@ -240,28 +196,14 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            if (mouseHeld) mouseUpNext = true;
-            mouseDown = mouseHeld = mouseUp = false;
-            keysUp.Clear();
-            keysUp.AddRange(keysDown);
+            mouseDown = false;
             keysDown.Clear();
         }
-    }
-
-    public enum LogType
-    {
-        Error,
-        Assert,
-        Warning,
-        Log,
-        Exception
     }
 
     public static class Debug
     {
         static readonly object gate = new object();
-
-        public static bool isDebugBuild => true;
 
         internal static void WriteLine(string text)
         {
@@ -274,32 +216,7 @@ namespace UnityEngine
         static string Text(object message) => message == null ? "Null" : message.ToString();
 
         public static void Log(object message) => WriteLine(Text(message));
-        public static void Log(object message, Object context) => WriteLine(Text(message));
-        public static void LogFormat(string format, params object[] args) => WriteLine(string.Format(format, args));
         public static void LogWarning(object message) => WriteLine(Text(message));
-        public static void LogWarning(object message, Object context) => WriteLine(Text(message));
-        public static void LogWarningFormat(string format, params object[] args) => WriteLine(string.Format(format, args));
         public static void LogError(object message) => WriteLine(Text(message));
-        public static void LogError(object message, Object context) => WriteLine(Text(message));
-        public static void LogErrorFormat(string format, params object[] args) => WriteLine(string.Format(format, args));
-        public static void LogException(Exception exception) => WriteLine(exception.GetType().Name + ": " + exception.Message);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
-
-        public static void Assert(bool condition)
-        {
-            if (!condition) WriteLine("Assertion failed");
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition) WriteLine("Assertion failed: " + Text(message));
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
 }

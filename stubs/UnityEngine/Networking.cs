@@ -34,7 +34,6 @@ namespace UnityEngine.Networking
         public byte[] data => bytes;
         public string text => bytes == null ? "" : Encoding.UTF8.GetString(bytes);
         public bool isDone { get; internal set; }
-        public string error { get; internal set; }
 
         internal virtual void Receive(byte[] body)
         {
@@ -52,9 +51,6 @@ namespace UnityEngine.Networking
     public sealed class DownloadHandlerTexture : DownloadHandler
     {
         Texture2D tex;
-
-        public DownloadHandlerTexture() { }
-        public DownloadHandlerTexture(bool readable) { }
 
         public Texture2D texture
         {
@@ -90,7 +86,6 @@ namespace UnityEngine.Networking
     public static class UnityWebRequestTexture
     {
         public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(), null);
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable) => GetTexture(uri);
     }
 
     public class UnityWebRequest : IDisposable
@@ -106,8 +101,6 @@ namespace UnityEngine.Networking
 
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbDELETE = "DELETE";
 
         static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(30) };
 
@@ -117,13 +110,6 @@ namespace UnityEngine.Networking
         UnityWebRequestAsyncOperation operation;
         int sentFrame;
         bool finished;
-
-        public UnityWebRequest() { }
-
-        public UnityWebRequest(string url)
-        {
-            this.url = url;
-        }
 
         public UnityWebRequest(string url, string method)
         {
@@ -140,21 +126,17 @@ namespace UnityEngine.Networking
         }
 
         public string url { get; set; }
-        public Uri uri => Uri.TryCreate(url, UriKind.Absolute, out Uri u) ? u : null;
+        Uri uri => Uri.TryCreate(url, UriKind.Absolute, out Uri u) ? u : null;
         public string method { get; set; } = kHttpVerbGET;
         public UploadHandler uploadHandler { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public int timeout { get; set; }
-        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
-        public bool disposeUploadHandlerOnDispose { get; set; } = true;
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public Result result { get; private set; } = Result.InProgress;
         public bool isNetworkError => result == Result.ConnectionError;
         public bool isHttpError => result == Result.ProtocolError;
         public bool isModifiable => task == null && !finished;
-        public float downloadProgress => isDone ? 1f : 0f;
-        public float uploadProgress => isDone ? 1f : 0f;
 
         public bool isDone
         {
@@ -187,9 +169,7 @@ namespace UnityEngine.Networking
             headers[name] = value;
         }
 
-        public string GetRequestHeader(string name) => headers.TryGetValue(name, out string v) ? v : null;
         public string GetResponseHeader(string name) => responseHeaders.TryGetValue(name, out string v) ? v : null;
-        public Dictionary<string, string> GetResponseHeaders() => new Dictionary<string, string>(responseHeaders);
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -271,21 +251,12 @@ namespace UnityEngine.Networking
             else result = Result.Success;
             if (answer.body != null) downloadHandler?.Receive(answer.body);
             else if (downloadHandler != null) downloadHandler.isDone = true;
-            operation?.RaiseCompleted();
-        }
-
-        public void Abort()
-        {
-            if (finished) return;
-            finished = true;
-            result = Result.ConnectionError;
-            error = "Request aborted";
         }
 
         public void Dispose()
         {
-            if (disposeDownloadHandlerOnDispose) downloadHandler?.Dispose();
-            if (disposeUploadHandlerOnDispose) uploadHandler?.Dispose();
+            downloadHandler?.Dispose();
+            uploadHandler?.Dispose();
         }
     }
 }

@@ -22,8 +22,6 @@ namespace UnityEngine
         internal virtual string GetObjectName() => objectName;
         internal virtual void SetObjectName(string value) { objectName = value; }
 
-        public int GetInstanceID() => instanceId;
-
         internal void EnsureId()
         {
             if (instanceId == 0) instanceId = ++nextInstanceId;
@@ -54,14 +52,8 @@ namespace UnityEngine
         public override string ToString() => (IsNull(this) ? "null" : name) + " (" + GetType().FullName + ")";
 
         // Instantiate: the clone of a GameObject tree, or of the GameObject a component sits on.
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, true, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, false, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, parent, false, position, rotation);
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, true, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, false, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, position, rotation);
 
@@ -74,9 +66,7 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        public static void DestroyImmediate(Object obj)
         {
             if (IsNull(obj)) return;
             Engine.DestroyNow(obj);
@@ -91,17 +81,12 @@ namespace UnityEngine
             root.go.dontDestroyOnLoad = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
-        public static T FindFirstObjectByType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
-        public static T FindAnyObjectByType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
-        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
-
-        public static Object FindObjectOfType(Type type, bool includeInactive)
+        // Only objects active in the hierarchy (unless includeInactive), in creation order.
+        public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (Object o in Engine.FindAll(type, includeInactive))
+            foreach (Object o in Engine.FindAll(typeof(T), false))
             {
-                return o;
+                return (T)o;
             }
             return null;
         }
@@ -117,8 +102,6 @@ namespace UnityEngine
             }
             return list.ToArray();
         }
-
-        public static Object[] FindObjectsOfType(Type type) => new List<Object>(Engine.FindAll(type, false)).ToArray();
     }
 
     public class ScriptableObject : Object
@@ -127,7 +110,7 @@ namespace UnityEngine
 
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 
-        public static ScriptableObject CreateInstance(Type type)
+        static ScriptableObject CreateInstance(Type type)
         {
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.objectName = "";
@@ -142,18 +125,11 @@ namespace UnityEngine
 
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
     }
 
     public class MissingReferenceException : Exception
     {
-        public MissingReferenceException() { }
         public MissingReferenceException(string message) : base(message) { }
-    }
-
-    public class MissingComponentException : Exception
-    {
-        public MissingComponentException(string message) : base(message) { }
     }
 }

@@ -14,49 +14,12 @@ namespace UnityEngine
         Acceleration = 5
     }
 
-    [Flags]
-    public enum RigidbodyConstraints
-    {
-        None = 0,
-        FreezePositionX = 2,
-        FreezePositionY = 4,
-        FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
-        FreezeRotation = 112,
-        FreezeAll = 126
-    }
-
-    public enum CollisionDetectionMode
-    {
-        Discrete,
-        Continuous,
-        ContinuousDynamic,
-        ContinuousSpeculative
-    }
-
-    public enum RigidbodyInterpolation
-    {
-        None,
-        Interpolate,
-        Extrapolate
-    }
-
     public enum PhysicMaterialCombine
     {
         Average = 0,
         Minimum = 2,
         Multiply = 1,
         Maximum = 3
-    }
-
-    public enum QueryTriggerInteraction
-    {
-        UseGlobal,
-        Ignore,
-        Collide
     }
 
     public class PhysicMaterial : Object
@@ -100,18 +63,6 @@ namespace UnityEngine
             return -1;
         }
 
-        public static string LayerToName(int layer) => layer >= 0 && layer < builtIn.Length ? builtIn[layer] : "";
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0) m |= 1 << layer;
-            }
-            return m;
-        }
     }
 
     public struct Ray
@@ -132,9 +83,6 @@ namespace UnityEngine
             set => dir = value.normalized;
         }
 
-        public Vector3 GetPoint(float distance) => origin + dir * distance;
-
-        public override string ToString() => "Origin: " + origin + ", Dir: " + dir;
     }
 
     public struct RaycastHit
@@ -144,16 +92,12 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public struct ContactPoint
     {
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
-        public Collider otherCollider { get; internal set; }
-        public float separation { get; internal set; }
     }
 
     public class Collision
@@ -163,11 +107,9 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get; internal set; }
         public Vector3 relativeVelocity { get; internal set; }
-        public Vector3 impulse { get; internal set; }
         public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => collider != null ? collider.transform : null;
         public ContactPoint[] contacts => contactPoints;
-        public int contactCount => contactPoints.Length;
         public ContactPoint GetContact(int index) => contactPoints[index];
     }
 
@@ -181,13 +123,6 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool isKinematic;
         public float maxAngularVelocity = 7f;
-        public bool detectCollisions = true;
-        public bool freezeRotation;
-        public RigidbodyConstraints constraints;
-        public CollisionDetectionMode collisionDetectionMode;
-        public RigidbodyInterpolation interpolation;
-        public Vector3 centerOfMass;
-        bool sleeping;
 
         [NonSerialized] internal Vector3 pendingForce, pendingAcceleration, pendingImpulse, pendingVelocityChange;
         [NonSerialized] internal Vector3 pendingTorque, pendingAngularImpulse;
@@ -198,22 +133,12 @@ namespace UnityEngine
             set => transform.position = value;
         }
 
-        public Quaternion rotation
-        {
-            get => transform.rotation;
-            set => transform.rotation = value;
-        }
-
-        public void MovePosition(Vector3 position) => transform.position = position;
-        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
-
         // Forces are gathered and applied at the next fixed step, as in Unity.
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
 
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
-            sleeping = false;
             switch (mode)
             {
                 case ForceMode.Force: pendingForce += force; break;
@@ -223,18 +148,12 @@ namespace UnityEngine
             }
         }
 
-        public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z), ForceMode.Force);
-        public void AddForce(float x, float y, float z, ForceMode mode) => AddForce(new Vector3(x, y, z), mode);
-        public void AddRelativeForce(Vector3 force) => AddForce(transform.TransformDirection(force), ForceMode.Force);
-        public void AddRelativeForce(Vector3 force, ForceMode mode) => AddForce(transform.TransformDirection(force), mode);
-
         public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
 
         // The body is taken as a unit sphere of inertia: torque / mass.
         public void AddTorque(Vector3 torque, ForceMode mode)
         {
             if (isKinematic) return;
-            sleeping = false;
             switch (mode)
             {
                 case ForceMode.Force: pendingTorque += torque / mass; break;
@@ -244,27 +163,9 @@ namespace UnityEngine
             }
         }
 
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
-        {
-            Vector3 d = position - explosionPosition;
-            float dist = d.magnitude;
-            if (dist > explosionRadius) return;
-            AddForce(d.normalized * explosionForce * (1f - dist / Math.Max(explosionRadius, 1E-05f)), ForceMode.Impulse);
-        }
-
-        public void Sleep()
-        {
-            sleeping = true;
-            velocity = Vector3.zero;
-            angularVelocity = Vector3.zero;
-        }
-
-        public void WakeUp() => sleeping = false;
-        public bool IsSleeping() => sleeping;
-
         internal void Integrate(float dt)
         {
-            if (isKinematic || sleeping)
+            if (isKinematic)
             {
                 ClearPending();
                 return;
@@ -274,14 +175,10 @@ namespace UnityEngine
             if (useGravity) v += Physics.gravity * dt;
             v += (pendingForce / m + pendingAcceleration) * dt + pendingImpulse / m + pendingVelocityChange;
             v *= 1f / (1f + drag * dt);
-            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
-            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
-            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
             velocity = v;
 
             Vector3 w = angularVelocity + pendingTorque * dt + pendingAngularImpulse;
             w *= 1f / (1f + angularDrag * dt);
-            if (freezeRotation || (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation) w = Vector3.zero;
             if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
             angularVelocity = w;
             ClearPending();
@@ -305,14 +202,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool isTrigger;
-        public PhysicMaterial sharedMaterial;
-        public float contactOffset = 0.01f;
-
-        public PhysicMaterial material
-        {
-            get => sharedMaterial;
-            set => sharedMaterial = value;
-        }
+        public PhysicMaterial material;
 
         public Rigidbody attachedRigidbody
         {
@@ -330,27 +220,8 @@ namespace UnityEngine
         }
 
         internal bool Live => !destroyed && enabled && go != null && Engine.ActiveInHierarchy(go);
-
-        public Bounds bounds
-        {
-            get
-            {
-                Physics.Shape s = Physics.ShapeOf(this);
-                return new Bounds((s.min + s.max) / 2f, s.max - s.min);
-            }
-        }
-
-        public Vector3 ClosestPoint(Vector3 position)
-        {
-            Physics.Shape s = Physics.ShapeOf(this);
-            if (s.sphere)
-            {
-                Vector3 d = position - s.center;
-                return d.magnitude <= s.radius ? position : s.center + d.normalized * s.radius;
-            }
-            return Vector3.Max(s.min, Vector3.Min(s.max, position));
-        }
     }
+
 
     public class BoxCollider : Collider
     {
@@ -364,36 +235,13 @@ namespace UnityEngine
         public float radius = 0.5f;
     }
 
-    public struct Bounds
-    {
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            this.size = size;
-        }
-
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; }
-        public Vector3 extents => size / 2f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 a = min, b = max;
-            return point.x >= a.x && point.x <= b.x && point.y >= a.y && point.y <= b.y && point.z >= a.z && point.z <= b.z;
-        }
-    }
-
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
-        public const int IgnoreRaycastLayer = 4;
 
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         public static float bounceThreshold = 2f;
-        public static bool queriesHitTriggers = true;
+        const float ContactOffset = 0.01f;
 
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         static readonly HashSet<(Collider, Collider)> overlapping = new HashSet<(Collider, Collider)>();
@@ -507,7 +355,7 @@ namespace UnityEngine
                                 if (Overlap(mine, other)) nowOverlapping.Add(TriggerKey(c, other.collider));
                                 continue;
                             }
-                            if (!moving || !mine.sphere || other.sphere || !rb.detectCollisions) continue;
+                            if (!moving || !mine.sphere || other.sphere) continue;
                             SphereBox(rb, c, ref mine, other, contacts, nowTouching);
                         }
                     }
@@ -550,7 +398,7 @@ namespace UnityEngine
             Vector3 q = Vector3.Max(box.min, Vector3.Min(box.max, c));
             Vector3 d = c - q;
             float dist = d.magnitude;
-            float skin = mineCollider.contactOffset;
+            float skin = ContactOffset;
             if (dist > mine.radius + skin) return false;
             Vector3 normal;
             float depth;
@@ -582,7 +430,7 @@ namespace UnityEngine
             float vn = Vector3.Dot(rb.velocity, normal);
             if (vn < 0f)
             {
-                float e = vn < -bounceThreshold ? Bounce(mineCollider.sharedMaterial, box.collider.sharedMaterial) : 0f;
+                float e = vn < -bounceThreshold ? Bounce(mineCollider.material, box.collider.material) : 0f;
                 rb.velocity -= (1f + e) * vn * normal;
             }
             var key = Key(mineCollider, box.collider);
@@ -614,14 +462,14 @@ namespace UnityEngine
                 collider = other,
                 rigidbody = other.attachedRigidbody,
                 relativeVelocity = relative,
-                contactPoints = new[] { new ContactPoint { point = point, normal = normal, thisCollider = body, otherCollider = other } }
+                contactPoints = new[] { new ContactPoint { point = point, normal = normal } }
             };
             Collision toOther = new Collision
             {
                 collider = body,
                 rigidbody = rb,
                 relativeVelocity = relative,
-                contactPoints = new[] { new ContactPoint { point = point, normal = -normal, thisCollider = other, otherCollider = body } }
+                contactPoints = new[] { new ContactPoint { point = point, normal = -normal } }
             };
             SendTo(body.go, rb != null ? rb.go : null, message, toBody);
             SendTo(other.go, other.attachedRigidbody?.go, message, toOther);
@@ -647,21 +495,13 @@ namespace UnityEngine
 
         // ---- queries ----
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) => Cast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers, out _);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Cast(origin, direction, maxDistance, DefaultRaycastLayers, out _);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Cast(origin, direction, maxDistance, layerMask, out _);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Cast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo);
+        // Triggers are hit too, as with Unity's default settings.
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Cast(origin, direction, maxDistance, DefaultRaycastLayers, out hitInfo);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => Cast(origin, direction, maxDistance, layerMask, out hitInfo);
-        public static bool Raycast(Ray ray) => Cast(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers, out _);
-        public static bool Raycast(Ray ray, float maxDistance) => Cast(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers, out _);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Cast(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Cast(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers, out hitInfo);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => Cast(ray.origin, ray.direction, maxDistance, layerMask, out hitInfo);
-
         public static bool Linecast(Vector3 start, Vector3 end) => Linecast(start, end, out _, DefaultRaycastLayers);
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask) => Linecast(start, end, out _, layerMask);
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) => Linecast(start, end, out hitInfo, DefaultRaycastLayers);
 
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
         {
@@ -677,7 +517,7 @@ namespace UnityEngine
             float best = float.PositiveInfinity;
             foreach (Collider c in Engine.colliders.ToArray())
             {
-                if (!c.Live || (c.isTrigger && !queriesHitTriggers)) continue;
+                if (!c.Live) continue;
                 if ((layerMask & (1 << c.go.layer)) == 0) continue;
                 Shape s = ShapeOf(c);
                 if (!RayShape(origin, dir, s, out float dist, out Vector3 normal)) continue;

@@ -7,17 +7,9 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random(1);
-        static int currentSeed = 1;
-
-        public static int seed
-        {
-            get => currentSeed;
-            set => InitState(value);
-        }
 
         public static void InitState(int seed)
         {
-            currentSeed = seed;
             rng = new System.Random(seed);
         }
 
@@ -36,44 +28,6 @@ namespace UnityEngine
             if (minInclusive > maxExclusive) return minInclusive - rng.Next(minInclusive - maxExclusive);
             return minInclusive;
         }
-
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f) return v;
-                }
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f) return v;
-                }
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector3 v = insideUnitSphere;
-                    if (v.sqrMagnitude > 1E-06f) return v.normalized;
-                }
-            }
-        }
-
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 
     [Serializable]
@@ -81,16 +35,11 @@ namespace UnityEngine
     {
         public float time;
         public float value;
-        public float inTangent;
-        public float outTangent;
 
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
+        public Keyframe(float time, float value)
         {
             this.time = time;
             this.value = value;
-            this.inTangent = inTangent;
-            this.outTangent = outTangent;
         }
     }
 
@@ -117,21 +66,6 @@ namespace UnityEngine
             }
         }
 
-        public int length => keyList.Count;
-
-        public Keyframe this[int index] => keyList[index];
-
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-
-        public int AddKey(Keyframe key)
-        {
-            int i = 0;
-            while (i < keyList.Count && keyList[i].time < key.time) i++;
-            if (i < keyList.Count && keyList[i].time == key.time) return -1;
-            keyList.Insert(i, key);
-            return i;
-        }
-
         public float Evaluate(float time)
         {
             if (keyList.Count == 0) return 0f;
@@ -149,16 +83,6 @@ namespace UnityEngine
                 }
             }
             return last.value;
-        }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
 
         internal AnimationCurve Clone() => new AnimationCurve(keys);

@@ -2,12 +2,6 @@
 // registered for its build index (Host.RegisterScene).
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode
-    {
-        Single,
-        Additive
-    }
-
     public struct Scene
     {
         internal Scene(int index)
@@ -16,20 +10,13 @@ namespace UnityEngine.SceneManagement
         }
 
         public int buildIndex { get; }
-        public string name => buildIndex < 0 ? "DontDestroyOnLoad" : "Scene" + buildIndex;
-        public bool isLoaded => buildIndex >= 0;
-        public bool IsValid() => true;
     }
 
     public static class SceneManager
     {
-        public static int sceneCountInBuildSettings => Engine.scenes.Count;
-
         public static Scene GetActiveScene() => new Scene(Engine.activeScene);
 
         // Inside a frame the scene is swapped at the end of that frame; otherwise at once.
         public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene(sceneBuildIndex);
-
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => Engine.LoadScene(sceneBuildIndex);
     }
 }
