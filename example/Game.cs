@@ -41,6 +41,7 @@ namespace Example
                 Console.SetOut(output);
             Game g = new Game { Output = output ?? Console.Out, DataDir = Path.GetFullPath(dataDir) };
             Host.Reset(g.DataDir);
+            SdkStandIns.ResetAll();
             ResetGameEvents();
             g.LoadAssets();
             g.Server = new LeaderboardServer(Path.Combine(g.DataDir, "leaderboard.json"));

@@ -95,7 +95,8 @@ namespace Example
             Text(privacy.Content, "Body", "What the game keeps about you.");
             Button(privacy.transform, "PrivacyLink", privacy, "OnPrivacyPolicyURLClicked");
 
-            Text(Popup<Popup>(canvas, vc, PopupName.Disclaimer, "Disclaimer").transform, "Body",
+            // A page like HowToPlay: closing it returns to Info (About in the main scene).
+            Text(Popup<PopupHowToPlay>(canvas, vc, PopupName.Disclaimer, "Disclaimer").transform, "Body",
                 "All characters are fictional.");
         }
     }

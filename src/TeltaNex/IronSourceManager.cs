@@ -52,33 +52,6 @@ namespace TeltaNex
             IronSource.Agent.loadInterstitial();
         }
 
-        // The events are static: a destroyed manager (a scene reload) must not answer them.
-        void OnDestroy()
-        {
-            IronSourceEvents.onBannerAdLoadedEvent -= BannerAdLoadedEvent;
-            IronSourceEvents.onBannerAdLoadFailedEvent -= BannerAdLoadFailedEvent;
-            IronSourceEvents.onBannerAdClickedEvent -= BannerAdClickedEvent;
-            IronSourceEvents.onBannerAdScreenPresentedEvent -= BannerAdScreenPresentedEvent;
-            IronSourceEvents.onBannerAdScreenDismissedEvent -= BannerAdScreenDismissedEvent;
-            IronSourceEvents.onBannerAdLeftApplicationEvent -= BannerAdLeftApplicationEvent;
-
-            IronSourceEvents.onInterstitialAdReadyEvent -= InterstitialAdReadyEvent;
-            IronSourceEvents.onInterstitialAdLoadFailedEvent -= InterstitialAdLoadFailedEvent;
-            IronSourceEvents.onInterstitialAdShowSucceededEvent -= InterstitialAdShowSucceededEvent;
-            IronSourceEvents.onInterstitialAdShowFailedEvent -= InterstitialAdShowFailedEvent;
-            IronSourceEvents.onInterstitialAdClickedEvent -= InterstitialAdClickedEvent;
-            IronSourceEvents.onInterstitialAdOpenedEvent -= InterstitialAdOpenedEvent;
-            IronSourceEvents.onInterstitialAdClosedEvent -= InterstitialAdClosedEvent;
-
-            IronSourceEvents.onRewardedVideoAdOpenedEvent -= RewardedVideoAdOpenedEvent;
-            IronSourceEvents.onRewardedVideoAdClosedEvent -= RewardedVideoAdClosedEvent;
-            IronSourceEvents.onRewardedVideoAvailabilityChangedEvent -= RewardedVideoAvailabilityChangedEvent;
-            IronSourceEvents.onRewardedVideoAdStartedEvent -= RewardedVideoAdStartedEvent;
-            IronSourceEvents.onRewardedVideoAdEndedEvent -= RewardedVideoAdEndedEvent;
-            IronSourceEvents.onRewardedVideoAdRewardedEvent -= RewardedVideoAdRewardedEvent;
-            IronSourceEvents.onRewardedVideoAdShowFailedEvent -= RewardedVideoAdShowFailedEvent;
-        }
-
         #region BANNER ADS
 
         void BannerAdLeftApplicationEvent()
