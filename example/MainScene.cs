@@ -364,6 +364,8 @@ namespace Example
                 Button(menu.menuButtons.transform, p, vc, "ShowPopup");
             menu.wicketHolder = Button(menu.transform, "BallCounter", menu, "OnWicketHolder").gameObject;
             menu.ChallengesMarker = Go("ChallengesMarker", menu.transform);
+            Text(menu.ChallengesMarker.transform, "Label", "Challenge done!");
+            menu.ChallengesMarker.SetActive(false); // lit by CheckForChallengeMarker
             ModuleIAPCounters counters = Make<ModuleIAPCounters>("PowerCounters", menu.transform);
             counters.SlowZoneParent = Go("ZoneSlow", counters.transform);
             counters.txt_SlowZoneCount = Label(counters.SlowZoneParent.transform, "ZoneSlow");

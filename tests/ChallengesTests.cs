@@ -63,7 +63,7 @@ namespace Tests
             Assert.True(list[2].isCompleted);
             Assert.True(Marker());
 
-            Play.Run(game, "call PopupCharacters OnHome", "tap");
+            Play.Run(game, "call PopupCharacters OnHome", "wait 4", "tap"); // the upgrade panel closes after 3 s
             Assert.Equal(new[] { 1, 1, 1 }, Progress());
             Trigger(T.Character);
             Assert.Equal(1, list[2].progressValue);

@@ -36,13 +36,14 @@ namespace Tests
             Example.Game game = Play.Main();
             Play.Run(game, "call ViewController ShowPopup IAPStore", "call PopupIAPShop ViewAd", "call PopupIAPShop OnHome");
             Assert.Equal(20, game.Session.GetCoinCount());
-            game.Session.AddCoins(130); // 150: Aavishkar 100 + Ballu 50
+            game.Session.AddCoins(80); // exactly Aavishkar's 100
 
             Play.Run(game, "call ViewController ShowPopup Characters", "call ModuleFriendSelection OnBuyCharacter 1");
-            Assert.Equal(50, game.Session.GetCoinCount());
+            Assert.Equal(0, game.Session.GetCoinCount());
             Assert.Equal(1, game.Session.GetSelectedFriend());
             Assert.Equal(1, Active(Batsman.Instance.BatsmanObject));
 
+            game.Session.AddCoins(50); // exactly Ballu's 50
             Play.Run(game, "call PopupCharacters OnSelect 1", "call ModuleVillainSelection OnBuyCharacter 1");
             Assert.Equal(0, game.Session.GetCoinCount());
             Assert.Equal(1, game.Session.GetSelectedVillain());
