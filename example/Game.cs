@@ -226,7 +226,7 @@ namespace Example
             }
             List<ButtonCall> buttons = UnityEngine.Object.FindObjectsOfType<ButtonCall>(true).Where(c => c.method == methodName && c.target != null).ToList();
             HashSet<Component> pressable = new HashSet<Component>(buttons
-                .Where(c => c.gameObject.activeInHierarchy && c.GetComponent<Button>().interactable).Select(c => c.target));
+                .Where(c => c.gameObject.activeInHierarchy && c.GetComponent<Button>().interactable && !InHiddenPopup(c.transform)).Select(c => c.target));
             Component best = null;
             int bestScore = -1;
             foreach (Component c in Components())
@@ -253,6 +253,18 @@ namespace Example
             for (; t != null; t = t.BaseType)
             {
                 if (t.Name == name)
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>Whether t is under a popup that is hidden (popups stay active while hidden).</summary>
+        static bool InHiddenPopup(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                Popup p = t.GetComponent<Popup>();
+                if (p != null && !p.isActive)
                     return true;
             }
             return false;
