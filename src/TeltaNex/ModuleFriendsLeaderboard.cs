@@ -1,53 +1,16 @@
 using System.Collections.Generic;
-using UISystem;
-using UnityEngine;
 
 namespace TeltaNex
 {
     /// <summary>
-    /// Friends tab of the leaderboard popup: one LeaderboardItem row per entry of
-    /// FacebookLeaderBoard.friendsLeaderboards, ranked from 1.
+    /// Friends tab of the leaderboard popup: FacebookLeaderBoard.friendsLeaderboards.
     /// </summary>
-    public class ModuleFriendsLeaderboard : Module
+    public class ModuleFriendsLeaderboard : ModuleLeaderboard
     {
-        public LeaderboardItem leaderboardItem;
-        public Transform content;
+        protected override List<LeaderboardDataItem> Board => FacebookLeaderBoard.Instance.friendsLeaderboards;
 
-        List<LeaderboardItem> rows = new List<LeaderboardItem>();
+        protected override bool IsLoaded => FacebookLeaderBoard.Instance.isFriendsLBLoaded;
 
-        public override void Show()
-        {
-            base.Show();
-            PopulateList();
-            // The board is asked for until it has loaded once; FacebookLeaderBoard calls
-            // PopulateList again when the answer arrives, and SignOut clears the flag.
-            if (!FacebookLeaderBoard.Instance.isFriendsLBLoaded)
-            {
-                FacebookLeaderBoard.Instance.FriendScores();
-            }
-        }
-
-        /// <summary>
-        /// Replaces the old rows with one row per entry of the friends board.
-        /// </summary>
-        public void PopulateList()
-        {
-            foreach (LeaderboardItem row in rows)
-            {
-                if (row != null)
-                {
-                    Destroy(row.gameObject);
-                }
-            }
-            rows.Clear();
-
-            List<LeaderboardDataItem> board = FacebookLeaderBoard.Instance.friendsLeaderboards;
-            for (int i = 0; i < board.Count; i++)
-            {
-                LeaderboardItem row = Instantiate(leaderboardItem, content);
-                row.SetItem(i + 1, board[i]);
-                rows.Add(row);
-            }
-        }
+        protected override void Load() => FacebookLeaderBoard.Instance.FriendScores();
     }
 }
