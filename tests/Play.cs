@@ -30,6 +30,18 @@ namespace Tests
             return game;
         }
 
+        public static readonly string[] AllGuides = { "IsBatSwingShown", "IsPerfectSwingShown", "IsUpgradeShown", "IsBatShopShown", "IsBallShopShown" };
+
+        /// <summary>The main scene in Ready on a fresh save where the named guides were already done.</summary>
+        public static Game Ready(params string[] guidesDone)
+        {
+            Game game = Splash();
+            foreach (string flag in guidesDone)
+                EncryptedPrefs.SetInt(flag, 1);
+            Run(game, "toggle PopupInfo IAccept", "call PopupInfo OnIAccpetButton", "wait 3");
+            return game;
+        }
+
         /// <summary>The same save started again, as a second run of the program.</summary>
         public static Game Restart(Game game)
         {

@@ -5,19 +5,10 @@ namespace Tests
 {
     public class PopupTests
     {
-        /// <summary>A save whose guides are all done, started again.</summary>
-        internal static Example.Game GuidesDone()
-        {
-            Example.Game game = Play.Main();
-            foreach (string guide in new[] { "BatSwing", "PerfectSwing", "Bounce", "BatShop", "BallShop", "Upgrade", "NoEnough" })
-                EncryptedPrefs.SetInt("Is" + guide + "Shown", 1);
-            return Play.Restart(game);
-        }
-
         [Fact]
         public void EachMenuPopupOpensAndClosesFromTheMainScreen()
         {
-            Example.Game game = GuidesDone();
+            Example.Game game = Play.Ready(Play.AllGuides);
             foreach (var (name, type, close) in new[]
             {
                 ("Settings", "PopupSettings", "OnHome"), ("Challenges", "PopupsChallenges", "OnHome"),

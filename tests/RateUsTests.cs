@@ -18,7 +18,7 @@ namespace Tests
         [Fact]
         public void RateUsFollowsTheSeventhShotUntilDontShowMeIsSet()
         {
-            Example.Game game = PopupTests.GuidesDone();
+            Example.Game game = Play.Ready(Play.AllGuides);
             game.Session.SetPlayerLevel(10);    // no level-up round among these shots
             for (int shot = 1; shot <= 7; shot++)
                 Assert.Equal(shot == 7, Shot(game).Contains("popup RateUs:"));

@@ -6,18 +6,6 @@ namespace Tests
 {
     public class ShotTests
     {
-        internal static readonly string[] AllGuides = { "IsBatSwingShown", "IsPerfectSwingShown", "IsUpgradeShown", "IsBatShopShown", "IsBallShopShown" };
-
-        /// <summary>The main scene in Ready on a fresh save where the named guides were already done.</summary>
-        internal static Example.Game Ready(params string[] guidesDone)
-        {
-            Example.Game game = Play.Splash();
-            foreach (string flag in guidesDone)
-                EncryptedPrefs.SetInt(flag, 1);
-            Play.Run(game, "toggle PopupInfo IAccept", "call PopupInfo OnIAccpetButton", "wait 3");
-            return game;
-        }
-
         /// <summary>What the ball does when it comes to rest after flying that far.</summary>
         internal static void Land(Example.Game game, int distance)
         {
@@ -28,7 +16,7 @@ namespace Tests
         [Fact]
         public void ATapPlaysAShotThatIsPaidOnCollectAndCostsABall()
         {
-            Example.Game game = Ready(AllGuides);
+            Example.Game game = Play.Ready(Play.AllGuides);
             SessionData s = game.Session;
             s.SetPlayerLevel(5); // its distance, 3000, is beyond one shot
 
@@ -61,7 +49,7 @@ namespace Tests
         [Fact]
         public void ADistanceBeyondTheLevelsRaisesItAndShowsLevelUpThenTheShop()
         {
-            Example.Game game = Ready(AllGuides);
+            Example.Game game = Play.Ready(Play.AllGuides);
             SessionData s = game.Session;
             Land(game, 1200); // beyond 300, 500 and 1000, not 2000
             Assert.Equal(4, s.GetPlayerLevel());
@@ -83,7 +71,7 @@ namespace Tests
         [Fact]
         public void TheArrowClassifiesTheShotAndMagicalBatPaysTwiceOnce()
         {
-            Example.Game game = Ready(AllGuides);
+            Example.Game game = Play.Ready(Play.AllGuides);
             SessionData s = game.Session;
             SpeedometerHandler arrow = SpeedometerHandler.Instance;
             arrow.enabled = false; // the arrow stays where the test puts it

@@ -16,7 +16,7 @@ namespace Tests
         [Fact]
         public void ABallComesBackEvery120SecondsWhileTheGameRuns()
         {
-            Example.Game game = ShotTests.Ready(ShotTests.AllGuides);
+            Example.Game game = Play.Ready(Play.AllGuides);
             Play.Run(game, "tap", "wait 118");
             Assert.Equal(11, game.Session.GetBallCount());
             Play.Run(game, "wait 6");
@@ -27,7 +27,7 @@ namespace Tests
         [Fact]
         public void ATapWithNoBallLeftOpensNoEnoughBallsAndItsGuideTheFirstTime()
         {
-            Example.Game game = ShotTests.Ready(ShotTests.AllGuides);
+            Example.Game game = Play.Ready(Play.AllGuides);
             game.Session.SetBallCount(0);
             string shown = Play.Run(game, "tap", "screen");
             Assert.Contains("popup NoEnoughBalls", shown);
@@ -45,7 +45,7 @@ namespace Tests
         [Fact]
         public void LeavingSchedulesTheRemindersAndComingBackClearsThem()
         {
-            Example.Game game = ShotTests.Ready("IsBatSwingShown", "IsPerfectSwingShown");
+            Example.Game game = Play.Ready("IsBatSwingShown", "IsPerfectSwingShown");
             game.Session.SetBallCount(9);
             int left = TimeManager.Instance.secondCounter;
             Play.Run(game, "focus false");
@@ -66,7 +66,7 @@ namespace Tests
         [Fact]
         public void ComingBackAfterTheThresholdGivesBackBallsAndPaysOfflineMoneyOnce()
         {
-            Example.Game game = ShotTests.Ready("IsBatSwingShown", "IsPerfectSwingShown");
+            Example.Game game = Play.Ready("IsBatSwingShown", "IsPerfectSwingShown");
             SessionData s = game.Session;
             s.SetUpgradeLevel(Upgrade.Offline, 2);
             s.SetBallCount(2);

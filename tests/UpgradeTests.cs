@@ -12,7 +12,7 @@ namespace Tests
         [Fact]
         public void APowerUpgradeRaisesTheLevelForItsCostWhileTheCashLasts()
         {
-            Example.Game game = ShotTests.Ready(ShotTests.AllGuides);
+            Example.Game game = Play.Ready(Play.AllGuides);
             SessionData s = game.Session;
             UpgradeUI power = Object.FindObjectOfType<ModuleUpgrade>().upgradeUI[(int)Upgrade.Power];
 
@@ -39,7 +39,7 @@ namespace Tests
         [Fact]
         public void PowerStopsAt75AndAfterTheAllowedPaidTapsTheButtonOffersAVideo()
         {
-            Example.Game game = ShotTests.Ready(ShotTests.AllGuides);
+            Example.Game game = Play.Ready(Play.AllGuides);
             SessionData s = game.Session;
             ModuleUpgrade module = Object.FindObjectOfType<ModuleUpgrade>();
             UpgradeUI power = module.upgradeUI[(int)Upgrade.Power];
