@@ -27,15 +27,6 @@ namespace TeltaNex
         public override void Awake()
         {
             base.Awake();
-            // Left unset, the assets are the ones Data and SessionData hold.
-            if (allchallengeData == null)
-            {
-                allchallengeData = Singleton<Data>.Instance.challengeData;
-            }
-            if (gameDatabase == null)
-            {
-                gameDatabase = Singleton<Data>.Instance.sessionData._GameDatabase;
-            }
             // The saved challenges are loaded when the game starts, before any Start or popup
             // reads them.
             allchallengeData.LoadChallengeData();
@@ -223,7 +214,7 @@ namespace TeltaNex
         /// </summary>
         Challenge DrawChallenge()
         {
-            if (gameDatabase == null || gameDatabase.challenges.Count == 0)
+            if (gameDatabase.challenges.Count == 0)
             {
                 return null;
             }
