@@ -121,6 +121,15 @@ namespace Tests
             Assert.Equal(paidTaps + 3, s.GetUpgradeLevel(Upgrade.Power));
             Assert.Equal(cash, s.GetTotalCash());
             Assert.Equal(1, IronSource.Agent.RewardedVideosWatched);
+
+            // The panel then offers the paid upgrade at the new level's cost.
+            UpgradeUI power = UnityEngine.Object.FindObjectOfType<ModuleUpgrade>().upgradeUI[(int)Upgrade.Power];
+            Assert.Equal("Power [" + (paidTaps + 3) + "]", power.titleText.text);
+            cash -= s.GetUpgradeCost(Upgrade.Power);
+            Play.Run(game, "call ModuleUpgrade OnApplyUpgrade power");
+            Assert.Equal(paidTaps + 4, s.GetUpgradeLevel(Upgrade.Power));
+            Assert.Equal(cash, s.GetTotalCash());
+            Assert.Equal(1, IronSource.Agent.RewardedVideosWatched);
             game.Stop();
         }
     }

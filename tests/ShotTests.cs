@@ -36,6 +36,7 @@ namespace Tests
             paid = (int)(paid + paid * 4 * 0.05f);
             Assert.True(distance > 0);
             Assert.Equal(distance, s.GetHighestDistanceCovered());
+            Assert.Contains("popup GameOver: Well Done!! You are doing better! |", shown); // a new best
             Assert.Contains("Collect ₹" + paid + " ", shown);
 
             Play.Run(game, "call PopupGameOver OnCollect", "wait 2");

@@ -304,13 +304,14 @@ namespace TeltaNex
 
         /// <summary>
         /// This is the reward path. It applies currentUpgrade with true, then resets that upgrade's
-        /// run count so the video offer cycles back to paid taps.
+        /// run count and refreshes its panel, so the video offer cycles back to paid taps.
         /// </summary>
         public void ApplyUpgrade()
         {
             Singleton<Data>.Instance.sessionData.ApplyUpgrade(Helper.ToEnum<Upgrade>(currentUpgrade), true);
             upgradeUI[(int)Helper.ToEnum<Upgrade>(currentUpgrade)].CurrentRunCount = 0;
-            // This is cleared last because the two lines above still need the name.
+            upgradeUI[(int)Helper.ToEnum<Upgrade>(currentUpgrade)].Refresh();
+            // This is cleared last because the lines above still need the name.
             currentUpgrade = string.Empty;
         }
     }

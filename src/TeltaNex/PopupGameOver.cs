@@ -71,7 +71,7 @@ namespace TeltaNex
 
                 // The order matters: the 0.5 check must come before 0.7 and 0.9, because each
                 // later branch only covers the band above the earlier ones.
-                if (factor > 1f)
+                if (factor >= 1f)
                 {
                     title.text = "Well Done!! You are doing better!";
                 }
