@@ -138,6 +138,8 @@ namespace Example
                     case "toggle":
                         object owner = FindTarget(w[1], null);
                         Toggle toggle = (Toggle)Wiring.Field(owner.GetType(), w[2]).GetValue(owner);
+                        if (!toggle.gameObject.activeInHierarchy || !toggle.interactable || Hidden(toggle.transform))
+                            throw new Exception("the toggle " + w[1] + "." + w[2] + " is hidden or not interactable");
                         toggle.isOn = !toggle.isOn;
                         Host.Frame();
                         break;
@@ -226,7 +228,7 @@ namespace Example
             }
             List<ButtonCall> buttons = UnityEngine.Object.FindObjectsOfType<ButtonCall>(true).Where(c => c.method == methodName && c.target != null).ToList();
             HashSet<Component> pressable = new HashSet<Component>(buttons
-                .Where(c => c.gameObject.activeInHierarchy && c.GetComponent<Button>().interactable && !InHiddenPopup(c.transform)).Select(c => c.target));
+                .Where(c => c.gameObject.activeInHierarchy && c.GetComponent<Button>().interactable && !Hidden(c.transform)).Select(c => c.target));
             Component best = null;
             int bestScore = -1;
             foreach (Component c in Components())
@@ -258,13 +260,17 @@ namespace Example
             return false;
         }
 
-        /// <summary>Whether t is under a popup that is hidden (popups stay active while hidden).</summary>
-        static bool InHiddenPopup(Transform t)
+        /// <summary>
+        /// Whether t is under a hidden popup or module: both stay active while hidden; a module's
+        /// animator last played its hide animation.
+        /// </summary>
+        static bool Hidden(Transform t)
         {
             for (; t != null; t = t.parent)
             {
                 Popup p = t.GetComponent<Popup>();
-                if (p != null && !p.isActive)
+                UISystem.Module m = t.GetComponent<UISystem.Module>();
+                if ((p != null && !p.isActive) || (m != null && m.animator != null && m.animator.GetCurrentAnimatorStateInfo(0).IsName(UIAnimationType.Hide.ToString())))
                     return true;
             }
             return false;
@@ -325,11 +331,11 @@ namespace Example
             }
         }
 
-        /// <summary>The texts shown under t; a bare number is named by its object.</summary>
+        /// <summary>The texts shown under t, none of a hidden module; a bare number is named by its object.</summary>
         static string Texts(Transform t)
         {
             return string.Join(" | ", t.GetComponentsInChildren<Text>(false)
-                .Where(x => x.enabled && !string.IsNullOrWhiteSpace(x.text))
+                .Where(x => x.enabled && !string.IsNullOrWhiteSpace(x.text) && !Hidden(x.transform))
                 .Select(x => (x.text.Any(char.IsLetter) ? "" : x.name + " ") + x.text.Replace("\n", " ").Trim()));
         }
     }

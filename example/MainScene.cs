@@ -54,7 +54,6 @@ namespace Example
             challenges.allchallengeData = g.Challenges;
             challenges.gameDatabase = g.Database;
             Make<MoneyIncrementScript>("Cheats");
-            Make<SceneViewEditor>("SceneViewEditor");
 
             Batsman batsman = World(prefabs);
             Ui(g, prefabs, facebook, playGames, batsman);
@@ -196,6 +195,10 @@ namespace Example
                 GameObject bat = Go("Bat" + i, prefabs);
                 Go("Grip", bat.transform);
                 Go("Blade", bat.transform, new Vector3(0, 0.5f, 0));
+                // Each bat carries its own effects: its trail index and its swing particles.
+                BatEffects effects = bat.Add<BatEffects>();
+                effects.TrailIndex = i;
+                effects.BatSwingEffects = Particles(bat.transform, "BatSwing");
                 return bat;
             }).ToArray();
             // Each batsman walks in from the side to the crease.
@@ -208,9 +211,6 @@ namespace Example
                 player.shotDelay = new[] { 0, 0.25f, 0.25f, 0.25f };
                 return player;
             }).ToArray();
-            BatEffects swing = root.Add<BatEffects>();
-            swing.TrailIndex = 1;
-            swing.BatSwingEffects = Particles(root.transform, "BatSwing");
             return batsman;
         }
 
@@ -243,9 +243,11 @@ namespace Example
         }
 
         /// <summary>
-        /// A road prefab: its ground, the PoolBlock trigger just past its far end (the ball is on
-        /// the next road by then) that recycles the road furthest behind the ball, and the obstacles of its kind. The pitch ground before
-        /// the roads is the starting area, so no road is a starting road.
+        /// A road prefab: its ground, the PoolBlock trigger that recycles the road furthest behind
+        /// the ball, and the obstacles of its kind. The trigger stands two roads past the road's far
+        /// end, so a ball that bounces back off an obstacle still has two roads of ground behind it
+        /// (of the five roads DoPolling keeps on, two lie ahead). The pitch ground before the roads
+        /// is the starting area, so no road is a starting road.
         /// </summary>
         static GameObject Road(RoadType type, Transform prefabs)
         {
@@ -253,7 +255,7 @@ namespace Example
             RoadBlockType block = road.gameObject.Add<RoadBlockType>();
             block.roadBlockType = type;
             Box(road, "Ground", new Vector3(0, -0.5f, RoadLength / 2), new Vector3(800, 1, RoadLength), "Ground");
-            Box(road, "PoolBlock", new Vector3(0, 2000, RoadLength + 10), new Vector3(800, 4000, 10), "PoolBlock", true);
+            Box(road, "PoolBlock", new Vector3(0, 2000, 3 * RoadLength + 10), new Vector3(800, 4000, 10), "PoolBlock", true);
             block.CollisionObject = Go("CollisionObject", road, new Vector3(2, 0, RoadLength / 2));
 
             switch (type)
@@ -513,6 +515,9 @@ namespace Example
             Label(Popup<Popup>(PopupName.Exit, "Exit"), "Body", "Do you want to leave the game?");
 
             Guides(canvas);
+            // The modules' panels play their show and hide animations (Animatable.ShowAnimation).
+            foreach (Module module in canvas.GetComponentsInChildren<Module>(true))
+                module.animator = module.gameObject.Add<Animator>();
             GameObject fade = Go("BlackFade", canvas);
             fade.Add<Image>().color = new Color(0, 0, 0, 0);
             fade.Add<BlackFade>();

@@ -20,6 +20,8 @@ namespace Tests
         {
             Example.Game game = Play.Ready(Play.AllGuides);
             game.Session.SetPlayerLevel(10);    // no level-up round among these shots
+            Assert.Contains("hidden or not interactable", Play.Run(game, "toggle PopupRateUs DontShowMeAgain"));
+            Assert.Equal(0, EncryptedPrefs.GetInt("DontShowMe"));
             for (int shot = 1; shot <= 7; shot++)
                 Assert.Equal(shot == 7, Shot(game).Contains("popup RateUs:"));
 

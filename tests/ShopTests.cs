@@ -13,10 +13,13 @@ namespace Tests
         public void BatAndBallChosenInTheShopAreUsedAndKeptAfterARestart()
         {
             Example.Game game = Play.Main();
-            string shown = Play.Run(game, "call ViewController ShowPopup Shop", "call ModuleBatSelection OnSelectBat 2",
-                "call PopupShop OnSelect 1", "call ModuleBallSelection OnSelectBall 1", "screen");
+            string shown = Play.Run(game, "call ViewController ShowPopup Shop", "call ModuleBatSelection OnSelectBat 2", "screen");
             Assert.Contains("bat 2 selected", shown);
+            Assert.Equal(2, BallScript.Instance.BallEffectsHandler.BetterHitIndex); // the chosen bat's trail
+            shown = Play.Run(game, "call PopupShop OnSelect 1", "call ModuleBallSelection OnSelectBall 1", "call ModuleBatSelection OnSelectBat 3", "screen");
             Assert.Contains("ball 1 selected", shown);
+            Assert.DoesNotContain("bat 2 selected", shown); // the hidden tab shows nothing and takes no press
+            Assert.Contains("error: the button for ModuleBatSelection.OnSelectBat is hidden or not interactable", shown);
             Assert.StartsWith("Bat2", UnityEngine.Object.FindObjectOfType<BatsmanControlling>().currentBat.name);
             Assert.StartsWith("Bat2", UnityEngine.Object.FindObjectOfType<BatChangeRenderImage>().currentBat.name);
             Assert.Same(Baller.Instance.Balltexture[1], Baller.Instance.BallMaterial.mainTexture);
