@@ -10,7 +10,7 @@ namespace Tests
         [Fact]
         public void GameOverDoublePaysTwiceTheEarningsOnceAndCountsTowardTheDayCap()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             SessionData s = game.Session;
             Play.Run(game, "tap", "wait 20");
             Assert.Equal(GameState.GameOver, s.CurrentState());
@@ -34,7 +34,7 @@ namespace Tests
         [Fact]
         public void OfflineEarningDoublePaysTwiceTheOfflineMoney()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             SessionData s = game.Session;
             EncryptedPrefs.SetInt("IsUpgradeShown", 1);
             game.Execute("focus false");
@@ -58,7 +58,7 @@ namespace Tests
         [Fact]
         public void StoreFreeGemsVideoAddsDiamondsUntilTheDayCap()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             SessionData s = game.Session;
             string shown = Play.Run(game, "call ViewController ShowPopup IAPStore", "network off", "call PopupIAPShop ViewAd", "network on");
             Assert.Contains("Toast: No Internet Connectivity", shown);
@@ -78,7 +78,7 @@ namespace Tests
         [Fact]
         public void WatchWicketAdRefillsTheBallsToTheCurrentOversUntilTheDayCap()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             SessionData s = game.Session;
             s.SetBallCount(3);
             string shown = Play.Run(game, "call ScreenMainMenu OnWicketHolder", "network off", "call PopupWatchWicketAd OnYes", "network on");
@@ -101,7 +101,7 @@ namespace Tests
         [Fact]
         public void UpgradeVideoRaisesTheLevelForFree()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             SessionData s = game.Session;
             Play.Run(game, "call MoneyIncrementScript AddMoney", "call ModuleUpgrade OnSelectUpgrade power");
             int paidTaps = UnityEngine.Object.FindObjectOfType<ModuleUpgrade>().VideoRandomNumber;

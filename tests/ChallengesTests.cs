@@ -27,7 +27,7 @@ namespace Tests
         [Fact]
         public void ThePopupListsThreeDrawnChallengesOfDifferentKindsAndTheMainChallenge()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             string shown = Play.Run(game, "call ViewController ShowPopup Challenges", "screen");
             List<Challenge> list = game.Challenges.challenegeData.currentChallenges;
             Assert.Equal(3, list.Count);
@@ -43,7 +43,7 @@ namespace Tests
         [Fact]
         public void ShotsUpgradesAndPurchasesAdvanceOnlyTheirKindAndCompletionLightsTheMarker()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             List<Challenge> list = new List<Challenge> { C(T.SpeedUpgrade, 3), C(T.BallHit, 10), C(T.Character, 1) };
             game.Challenges.challenegeData.currentChallenges = list;
             game.Session.AddTotalCash(1000);
@@ -73,7 +73,7 @@ namespace Tests
         [Fact]
         public void ClaimingPaysTheDiamondsStartsTheStopwatchAndAdvancesTheMainChallenge()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             List<Challenge> list = Known(game);
             Trigger(T.Villian);
             Play.Run(game, "call ViewController ShowPopup Challenges");
@@ -100,7 +100,7 @@ namespace Tests
         [Fact]
         public void TheMainChallengeAtItsAmountOpensTheNextBallAndStartsAgain()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             int ball = game.Session.GetSelectedBall();
             string shown = Play.Run(game, "call ViewController ShowPopup Shop", "call PopupShop OnSelect 1", "call ModuleBallSelection OnSelectBall 2");
             Assert.Contains("Toast: Complete challenges to unlock this ball", shown);
@@ -125,7 +125,7 @@ namespace Tests
         [Fact]
         public void AClaimedChallengeIsReplacedOnlyOnceItsWaitHasPassed()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             List<Challenge> list = Known(game);
             Challenge claimed = list[0];
             Trigger(T.Villian);
@@ -147,7 +147,7 @@ namespace Tests
         [Fact]
         public void ChallengesAreSavedLoadedReplacedOnALaterRunAndClearedByResetSaves()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             Known(game);
             Trigger(T.Villian);
             Trigger(T.BallHit);

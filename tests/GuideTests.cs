@@ -22,7 +22,7 @@ namespace Tests
         [Fact]
         public void OnAFreshSaveTheGuidesRunInOrderAndEachStoresItsFlag()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             Assert.Equal("BatSwing 000000", Step(game));
             SpeedometerHandler arrow = SpeedometerHandler.Instance;
             arrow.enabled = false; // a straight arrow, so the shot goes beyond 300

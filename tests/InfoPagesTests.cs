@@ -39,7 +39,7 @@ namespace Tests
         [Fact]
         public void InTheMainScenePagesReturnToAbout()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             foreach (var (page, type) in Pages)
             {
                 string shown = Play.Run(game, "call ViewController ShowPopup " + page, "call " + type + " Hide", "screen");

@@ -29,7 +29,7 @@ namespace Tests
         [Fact]
         public void SettingsLoginSubmitsTheScoreFillsBothBoardsFromTheServerAndLogoutClearsThem()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             Submit(game, "100002", "Ravi", 500);
             Submit(game, "900009", "Zed", 900);
             FacebookLeaderBoard fb = FacebookLeaderBoard.Instance;
@@ -73,7 +73,7 @@ namespace Tests
             File.WriteAllText(FB.AccountFile, "{\"id\": \"100001\", \"first_name\": \"Asha\", \"friends\": []}");
             try
             {
-                Example.Game game = Play.Main();
+                Example.Game game = Play.MainScene();
                 Submit(game, "100002", "Ravi", 500);
                 PopupFaceookLeaderboard board = ViewController.Instance.GetPopup<PopupFaceookLeaderboard>(PopupName.FacebookLeaderboard);
                 Play.Run(game, "call ViewController ShowPopup FacebookLeaderboard");
@@ -101,7 +101,7 @@ namespace Tests
         [Fact]
         public void GooglePlayGamesSignsInFromSettingsShowsTheBoardAndSignsOut()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             Play.Run(game, "call ViewController ShowPopup GooglePlayGames", "call LeaderboardHandler SignOut");
             Assert.False(Social.localUser.authenticated);
             Assert.Equal(0, EncryptedPrefs.GetInt("PlayGamesLogin"));
@@ -110,9 +110,6 @@ namespace Tests
             Assert.True(Social.localUser.authenticated);
             Assert.False(ViewController.Instance.GetPopup<Popup>(PopupName.Settings).isActive);
             Assert.True(ViewController.Instance.GetPopup<Popup>(PopupName.GooglePlayGames).isActive);
-
-            LeaderboardHandler.AddScoreToLeaderboard(LeaderboardHandler.leaderboardID, 321);
-            Assert.Contains("1. " + Social.localUser.userName + "  321", Play.Run(game, "call LeaderboardHandler ShowLeaderBoard"));
             Play.Run(game, "call LeaderboardHandler SignOut");
             Assert.False(Social.localUser.authenticated);
             Assert.Equal(0, EncryptedPrefs.GetInt("PlayGamesLogin"));

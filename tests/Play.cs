@@ -18,7 +18,7 @@ namespace Tests
         public static Game Splash(string dir = null) => Game.Start(dir ?? NewDir(), new StringWriter());
 
         /// <summary>The main scene in Ready: the terms accepted where they were not yet.</summary>
-        public static Game Main(string dir = null)
+        public static Game MainScene(string dir = null)
         {
             Game game = Splash(dir);
             if (game.Session.CurrentState() == TeltaNex.GameState.None && UnityEngine.PlayerPrefs.GetInt("HasAcceptedTerms") == 0)
@@ -46,7 +46,7 @@ namespace Tests
         public static Game Restart(Game game)
         {
             game.Stop();
-            return Main(game.DataDir);
+            return MainScene(game.DataDir);
         }
 
         /// <summary>What the game printed since it started.</summary>

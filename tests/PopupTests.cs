@@ -29,7 +29,7 @@ namespace Tests
         [Fact]
         public void TheBallCounterShowsTheFullBarThenOffersAnAdAfterAShot()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             string shown = Play.Run(game, "call ScreenMainMenu OnWicketHolder", "screen", "call PopupWicketBarFull Hide");
             Assert.Contains("popup WicketBarFull:", shown);
 
@@ -44,7 +44,7 @@ namespace Tests
         [Fact]
         public void TheShopStaysOpenThroughAGuideAndDisableOpenPopupThenClosesToReady()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             string shown = Play.Run(game, "call ViewController ShowPopup Settings", "call ViewController ShowPopup Shop",
                 "call PopupShop OnHome", "call ViewController DisableOpenPopup", "screen");
             Assert.Contains("guide ShopBat:", shown);

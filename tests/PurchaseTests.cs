@@ -11,11 +11,11 @@ namespace Tests
         [Fact]
         public void StoreShowsPacksAndPricesAndAnUnpaidBuyGrantsNothing()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             SessionData s = game.Session;
             string shown = Play.Run(game, "call ViewController ShowPopup IAPStore", "screen");
             foreach (string text in new[] { "DiamondPack1_Desc 250", "DiamondPack3_Desc 1500", "Get 20 Diamonds", "Can Increase the Game overs to 5 Overs",
-                "CoinsText 5000", "DiamondsText 500", "DiamondPack1 $0.99", "NoAds $1.99", "StarterPack_Price $1.99" })
+                "CoinsText 5000", "DiamondsText 500", "DiamondPack1 $0.99", "DiamondPack2 $2.99", "DiamondPack3 $4.99", "NoAds $2.49", "StarterPack_Price $3.99" })
                 Assert.Contains(text, shown);
             // Offline the scene's fallback prices show.
             Assert.Contains("DiamondPack1 ₹ 80", Play.Run(game, "network off", "call ViewController ShowPopup IAPStore", "screen", "network on"));
@@ -35,7 +35,7 @@ namespace Tests
         [Fact]
         public void PaidPurchasesGrantEachProductAndRaiseIAPPurchased()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             SessionData s = game.Session;
             StandardPurchasingModule.PayForTests(true);
             try

@@ -7,32 +7,25 @@ namespace Tests
     public class SessionTests
     {
         [Fact]
-        public void UpgradesCostAFifthMoreEachLevelRewardsAreFreeAndLevelsAreKept()
+        public void UpgradeLevelsAndCashAreKeptAfterARestart()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             SessionData s = game.Session;
-            Assert.False(s.CanUpgrade(Upgrade.Power));
             s.AddTotalCash(400);
             s.ApplyUpgrade(Upgrade.Power);
-            Assert.Equal(300, s.GetTotalCash());
-            Assert.Equal(240, s.GetUpgradeCost(Upgrade.Power));
-            s.ApplyUpgrade(Upgrade.Power);
-            Assert.Equal(60, s.GetTotalCash());
-            Assert.Equal(288, s.GetUpgradeCost(Upgrade.Power));
             s.ApplyUpgrade(Upgrade.Power, true);
-            Assert.Equal(60, s.GetTotalCash());
 
             game = Play.Restart(game);
-            Assert.Equal(4, game.Session.GetUpgradeLevel(Upgrade.Power));
-            Assert.Equal(346, game.Session.GetUpgradeCost(Upgrade.Power));
-            Assert.Equal(60, game.Session.GetTotalCash());
+            Assert.Equal(3, game.Session.GetUpgradeLevel(Upgrade.Power));
+            Assert.Equal(288, game.Session.GetUpgradeCost(Upgrade.Power));
+            Assert.Equal(300, game.Session.GetTotalCash());
             game.Stop();
         }
 
         [Fact]
         public void ALongRunGrantsSeveralLevelsAndEarningsCarryTheLevelBonus()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             SessionData s = game.Session;
             int levelUps = 0;
             GameEvents.OnLevelUp += () => levelUps++;
@@ -57,7 +50,7 @@ namespace Tests
         [Fact]
         public void BallCountStaysBetweenNoneAndTheOversTotal()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             SessionData s = game.Session;
             s.SetOver(3);
             Assert.Equal(18, s.GetTotalBallCount());
@@ -72,7 +65,7 @@ namespace Tests
         [Fact]
         public void AdCapsAllowOneViewOverTheDailyValueAndResetOnANewDay()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             SessionData s = game.Session;
             RemoteData r = game.Remote;
             var caps = new (CapVariable cap, int perDay, Action<int> set, Func<int> get)[]

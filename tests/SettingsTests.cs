@@ -10,7 +10,7 @@ namespace Tests
         [Fact]
         public void SoundAndMusicSwitchTheIconsMuteTheSourcesAndOutlastARestart()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             Play.Run(game, "call ViewController ShowPopup Settings", "call PopupSettings OnToggleSound", "call PopupSettings OnToggleMusic");
             PopupSettings settings = Object.FindObjectOfType<PopupSettings>();
             AudioManager audio = Singleton<AudioManager>.Instance;

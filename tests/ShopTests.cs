@@ -12,7 +12,7 @@ namespace Tests
         [Fact]
         public void BatAndBallChosenInTheShopAreUsedAndKeptAfterARestart()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             string shown = Play.Run(game, "call ViewController ShowPopup Shop", "call ModuleBatSelection OnSelectBat 2", "screen");
             Assert.Contains("bat 2 selected", shown);
             Assert.Equal(2, BallScript.Instance.BallEffectsHandler.BetterHitIndex); // the chosen bat's trail
@@ -36,7 +36,7 @@ namespace Tests
         [Fact]
         public void DiamondsBuyABatsmanAndABowlerWhoTakeThePitchAndStayBought()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             Play.Run(game, "call ViewController ShowPopup IAPStore", "call PopupIAPShop ViewAd", "call PopupIAPShop OnHome");
             Assert.Equal(20, game.Session.GetCoinCount());
             game.Session.AddCoins(80); // exactly Aavishkar's 100
@@ -69,7 +69,7 @@ namespace Tests
         [Fact]
         public void LockedAndUnaffordableCharactersAreRefusedInBothRosters()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             game.Session.AddCoins(99);
             string shown = Play.Run(game, "call ViewController ShowPopup Characters", "call ModuleFriendSelection OnSelectCharacter 2",
                 "call ModuleFriendSelection OnBuyCharacter 1", "screen");

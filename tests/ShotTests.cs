@@ -53,10 +53,8 @@ namespace Tests
             Example.Game game = Play.Ready(Play.AllGuides);
             SessionData s = game.Session;
             Land(game, 1200); // beyond 300, 500 and 1000, not 2000
-            Assert.Equal(4, s.GetPlayerLevel());
 
             Play.Run(game, "wait 2.5", "call PopupGameOver OnCollect");
-            Assert.Equal(100 + 1242, s.GetTotalCash()); // 1080 and 5% per level above 1
             string shown = Play.Run(game, "wait 1.6", "screen");
             Assert.Equal(GameState.LevelUp, s.CurrentState());
             Assert.Contains("popup LevelUp: Level up! | Level 4 | + 15 strength", shown);

@@ -35,7 +35,7 @@ namespace Tests
         [Fact]
         public void InspectorButtonsAddMoneyUnlockAllAndResetTheSave()
         {
-            Example.Game game = Play.Main();
+            Example.Game game = Play.MainScene();
             SessionData s = game.Session;
             Play.Run(game, "call MoneyIncrementScript AddMoney", "call SessionData UnlockAll");
             Assert.Equal(1000100, s.GetTotalCash());

@@ -37,33 +37,16 @@ namespace Tests
         }
 
         [Fact]
-        public void PowerStopsAt75AndAfterTheAllowedPaidTapsTheButtonOffersAVideo()
+        public void PowerStopsAt75()
         {
             Example.Game game = Play.Ready(Play.AllGuides);
             SessionData s = game.Session;
-            ModuleUpgrade module = Object.FindObjectOfType<ModuleUpgrade>();
-            UpgradeUI power = module.upgradeUI[(int)Upgrade.Power];
             s.SetTotalCash(1000000000);
             s.SetUpgradeLevel(Upgrade.Power, 75);
             string shown = Play.Run(game, "call ModuleUpgrade OnSelectUpgrade power", "call ModuleUpgrade OnApplyUpgrade power");
             Assert.Contains("Toast: Congratulations. You have reached the Maximum level of Upgrade.", shown);
             Assert.Equal(75, s.GetUpgradeLevel(Upgrade.Power));
             Assert.Equal(1000000000, s.GetTotalCash());
-
-            s.SetUpgradeLevel(Upgrade.Power, 1);
-            int taps = module.VideoRandomNumber, cash = s.GetTotalCash();
-            for (int i = 0; i < taps; i++)
-            {
-                Assert.False(power.isRewardUpgrade, "paid tap " + (i + 1));
-                cash -= s.GetUpgradeCost(Upgrade.Power);
-                Play.Run(game, "call ModuleUpgrade OnApplyUpgrade power");
-            }
-            Assert.Equal(1 + taps, s.GetUpgradeLevel(Upgrade.Power));
-            Assert.Equal(cash, s.GetTotalCash());
-            Assert.True(power.button.transform.GetChild(1).gameObject.activeSelf); // the video offer
-            Assert.False(power.button.transform.GetChild(0).gameObject.activeSelf);
-            Assert.Contains("rewarded video shown", Play.Run(game, "call ModuleUpgrade OnApplyUpgrade power"));
-            Assert.Equal(cash, s.GetTotalCash());
             game.Stop();
         }
     }

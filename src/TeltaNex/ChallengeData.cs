@@ -11,7 +11,7 @@ namespace TeltaNex
     [CreateAssetMenu]
     public class ChallengeData : ScriptableObject
     {
-        const string SaveKey = "ChallengeData";
+        string SaveKey = "ChallengeData";
 
         /// <summary>
         /// Hours from claiming a challenge's reward until a new challenge takes its place.
@@ -38,14 +38,6 @@ namespace TeltaNex
                 {
                     challenegeData = saved;
                 }
-            }
-            if (challenegeData.currentChallenges == null)
-            {
-                challenegeData.currentChallenges = new System.Collections.Generic.List<Challenge>();
-            }
-            if (challenegeData.Mainchallenege == null)
-            {
-                challenegeData.Mainchallenege = new MainChallenege();
             }
         }
 

@@ -16,12 +16,12 @@ namespace TeltaNex
         public ChallengeData allchallengeData;
         public GameDatabase gameDatabase;
 
-        const int ChallengeCount = 3;
+        int ChallengeCount = 3;
 
         /// <summary>
         /// Stopwatch texts handed to SetText, refreshed once a second while they exist.
         /// </summary>
-        readonly Dictionary<Text, Challenge> timerTexts = new Dictionary<Text, Challenge>();
+        Dictionary<Text, Challenge> timerTexts = new Dictionary<Text, Challenge>();
         float refreshTimer;
 
         public override void Awake()
@@ -126,10 +126,6 @@ namespace TeltaNex
         /// </summary>
         public void SetText(Challenge challenge, Text text)
         {
-            if (text == null)
-            {
-                return;
-            }
             timerTexts[text] = challenge;
             WriteTimeLeft(challenge, text);
         }

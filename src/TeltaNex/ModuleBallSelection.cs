@@ -29,7 +29,7 @@ namespace TeltaNex
 
         public void OnSelectBall(int index)
         {
-            if (IsBallUnlocked(index) && index < Baller.Instance.Balltexture.Length)
+            if (IsBallUnlocked(index))
             {
                 Singleton<AudioManager>.Instance.PlayClip(ClipType.TabClick);
                 Singleton<Data>.Instance.sessionData.SetSelectedBall(index);
@@ -44,7 +44,7 @@ namespace TeltaNex
 
         bool IsBallUnlocked(int index)
         {
-            return index >= 0 && index < Singleton<Data>.Instance.challengeData.challenegeData.BallUnlockIndex;
+            return index < Singleton<Data>.Instance.challengeData.challenegeData.BallUnlockIndex;
         }
 
         void ToggleBalls()

@@ -28,11 +28,6 @@ namespace TeltaNex
 
         public void OnSelectBat(int index)
         {
-            if (index < 0 || index >= Batsman.Instance.batPrefabs.Length)
-            {
-                return;
-            }
-
             Singleton<AudioManager>.Instance.PlayClip(ClipType.TabClick);
             Singleton<Data>.Instance.sessionData.SetSelectedBat(index);
             Batsman.Instance.ChangeBatModel();

@@ -6,20 +6,28 @@ namespace TeltaNex
 {
     /// <summary>
     /// A tab of the leaderboard popup: one LeaderboardItem row per entry of its board, ranked
-    /// from 1.
+    /// from 1. Each tab names its board and how it is loaded.
     /// </summary>
-    public abstract class ModuleLeaderboard : Module
+    public class ModuleLeaderboard : Module
     {
         public LeaderboardItem leaderboardItem;
         public Transform content;
 
         List<LeaderboardItem> rows = new List<LeaderboardItem>();
 
-        protected abstract List<LeaderboardDataItem> Board { get; }
+        protected virtual List<LeaderboardDataItem> Board
+        {
+            get { return new List<LeaderboardDataItem>(); }
+        }
 
-        protected abstract bool IsLoaded { get; }
+        protected virtual bool IsLoaded
+        {
+            get { return false; }
+        }
 
-        protected abstract void Load();
+        protected virtual void Load()
+        {
+        }
 
         public override void Show()
         {

@@ -13,15 +13,15 @@ namespace TeltaNex
     public class Purchaser : Singleton<Purchaser>, IStoreListener
     {
         // Store product ids.
-        const string kDiamondPack1 = "diamond_pack_1";
-        const string kDiamondPack2 = "diamond_pack_2";
-        const string kDiamondPack3 = "diamond_pack_3";
-        const string kMagicalBat = "magical_bat";
-        const string kCrazyBall = "crazy_ball";
-        const string kArrowSlow = "arrow_slow";
-        const string kNoBall = "no_ball";
-        const string kNoAds = "no_ads";
-        const string kStarterPack = "starter_pack";
+        static string kDiamondPack1 = "diamond_pack_1";
+        static string kDiamondPack2 = "diamond_pack_2";
+        static string kDiamondPack3 = "diamond_pack_3";
+        static string kMagicalBat = "magical_bat";
+        static string kCrazyBall = "crazy_ball";
+        static string kArrowSlow = "arrow_slow";
+        static string kNoBall = "no_ball";
+        static string kNoAds = "no_ads";
+        static string kStarterPack = "starter_pack";
 
         [Header("Prices shown while the store is unreachable")]
         public string price_diamondpack1_Offline;
@@ -138,14 +138,6 @@ namespace TeltaNex
 
         void BuyProductID(string productId)
         {
-            if (!IsInitialized())
-            {
-                Debug.Log("BuyProductID FAIL. Not initialized.");
-                ToastPlugin.ToastHelper.ShowToast("Purchase Failed", false);
-                IsButtonPressed = false;
-                return;
-            }
-
             Product product = storeController.products.WithID(productId);
             if (product != null && product.availableToPurchase)
             {

@@ -33,8 +33,8 @@ namespace TeltaNex
         public int Starterpack_SessionCount;
         public int Starterpack_RoundCount;
 
-        readonly Dictionary<Character, long> characterPrices = new Dictionary<Character, long>();
-        readonly Dictionary<Villain, long> villainPrices = new Dictionary<Villain, long>();
+        Dictionary<Character, long> characterPrices = new Dictionary<Character, long>();
+        Dictionary<Villain, long> villainPrices = new Dictionary<Villain, long>();
 
         public void SetPrice(Character character, long price) => characterPrices[character] = price;
 

@@ -6,17 +6,12 @@ namespace Coffee.UIExtensions
 {
     public class UIShiny : MonoBehaviour
     {
-        /// <summary>Stand-in only: whether the shine is running.</summary>
-        public bool IsPlaying { get; private set; }
-
         public void Play()
         {
-            IsPlaying = true;
         }
 
         public void Stop()
         {
-            IsPlaying = false;
         }
     }
 }

@@ -4,7 +4,6 @@
 // best, while signed in; ShowLeaderboardUI prints the board instead of drawing it.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using StandIns;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -99,12 +98,6 @@ namespace GooglePlayGames
                 Log("signed out " + user.userName);
             }
             user.SignOut();
-        }
-
-        /// <summary>Stand-in only: the best score reported to each board while signed in.</summary>
-        public IReadOnlyDictionary<string, long> ReportedScores
-        {
-            get { return scores.ToDictionary(pair => pair.Key, pair => pair.Value); }
         }
 
         static void Log(string message)

@@ -30,9 +30,6 @@ public class IronSource
     /// <summary>Stand-in only: how many rewarded videos were watched to the end.</summary>
     public int RewardedVideosWatched { get; private set; }
 
-    /// <summary>Stand-in only: how many interstitials were shown.</summary>
-    public int InterstitialsShown { get; private set; }
-
     public void init(string appKey)
     {
         bool wasInitialized = initialized;
@@ -104,7 +101,6 @@ public class IronSource
         }
         interstitialReady = false;
         showing = true;
-        InterstitialsShown++;
         Debug.Log("ironSource: interstitial shown");
         SdkCallbacks.Later(() =>
         {

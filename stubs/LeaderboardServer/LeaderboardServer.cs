@@ -7,8 +7,7 @@
 //                         ids and the player's own;
 // and each answer is {"result": [{"id" (row number), "packageName", "point", "name", "picture",
 // "lan"}, ...]}, best first. "picture" points back at this server (GET /picture/<id>.png answers a
-// small PNG of one colour). The scores are kept in memory (and in a file, when one is given), at
-// most MaxPlayers of them.
+// small PNG of one colour). The scores are kept in memory (and in a file, when one is given).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,12 +19,8 @@ using System.Text;
 using System.Text.Json;
 using System.Threading;
 
-public sealed class LeaderboardServer : IDisposable
+public sealed class LeaderboardServer
 {
-    public const int MaxPlayers = 10000;
-    const int MaxBodyBytes = 64 * 1024;
-    const int MaxTextLength = 256;
-
     class Entry
     {
         public int row { get; set; }
@@ -52,7 +47,7 @@ public sealed class LeaderboardServer : IDisposable
             List<Entry> saved = JsonSerializer.Deserialize<List<Entry>>(File.ReadAllText(storeFile));
             if (saved != null)
             {
-                entries.AddRange(saved.Take(MaxPlayers));
+                entries.AddRange(saved);
                 lastRow = entries.Count == 0 ? 0 : entries.Max(e => e.row);
             }
         }
@@ -80,34 +75,13 @@ public sealed class LeaderboardServer : IDisposable
         get { return BaseUrl + "/api/submitScore"; }
     }
 
-    /// <summary>Starts listening on 127.0.0.1:port; port 0 picks a free port (see Port).</summary>
-    public void Start(int port = 0)
+    /// <summary>Starts listening on a free port of 127.0.0.1 (see Port).</summary>
+    public void Start()
     {
-        if (listener != null)
-        {
-            throw new InvalidOperationException("The leaderboard server is already running on port " + Port);
-        }
-        for (int attempt = 0; ; attempt++)
-        {
-            int chosen = port != 0 ? port : FreePort();
-            HttpListener candidate = new HttpListener();
-            candidate.Prefixes.Add("http://127.0.0.1:" + chosen + "/");
-            try
-            {
-                candidate.Start();
-                listener = candidate;
-                Port = chosen;
-                break;
-            }
-            catch (HttpListenerException)
-            {
-                candidate.Close();
-                if (port != 0 || attempt >= 5)
-                {
-                    throw;
-                }
-            }
-        }
+        Port = FreePort();
+        listener = new HttpListener();
+        listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
+        listener.Start();
         worker = new Thread(Serve) { IsBackground = true, Name = "Leaderboard server" };
         worker.Start();
     }
@@ -122,11 +96,6 @@ public sealed class LeaderboardServer : IDisposable
             worker.Join(2000);
             worker = null;
         }
-    }
-
-    public void Dispose()
-    {
-        Stop();
     }
 
     static int FreePort()
@@ -179,23 +148,7 @@ public sealed class LeaderboardServer : IDisposable
             TrySend(context.Response, 200, "image/png", Picture(id));
             return;
         }
-        if (action != "submitScore" && action != "getGlobalLeaderboard" && action != "getFriendsLeaderboard")
-        {
-            TrySend(context.Response, 404, "application/json", Error("no such service: " + path));
-            return;
-        }
-        if (request.HttpMethod != "POST")
-        {
-            TrySend(context.Response, 405, "application/json", Error(action + " takes a POST"));
-            return;
-        }
-
         byte[] body = ReadBody(request);
-        if (body == null)
-        {
-            TrySend(context.Response, 413, "application/json", Error("request body too large"));
-            return;
-        }
         JsonElement root;
         try
         {
@@ -233,7 +186,7 @@ public sealed class LeaderboardServer : IDisposable
             HashSet<string> ids = new HashSet<string>(StringComparer.Ordinal);
             foreach (string id in (Text(root, "friendList") ?? string.Empty).Split(','))
             {
-                if (id.Trim().Length > 0 && ids.Count < MaxPlayers)
+                if (id.Trim().Length > 0)
                 {
                     ids.Add(id.Trim());
                 }
@@ -269,11 +222,6 @@ public sealed class LeaderboardServer : IDisposable
             Entry entry = entries.FirstOrDefault(e => e.userId == id && e.packageName == package);
             if (entry == null)
             {
-                if (entries.Count >= MaxPlayers)
-                {
-                    status = 503;
-                    return Encoding.UTF8.GetString(Error("the leaderboard is full"));
-                }
                 entry = new Entry { row = ++lastRow, userId = id, packageName = package, point = point };
                 entries.Add(entry);
             }
@@ -322,26 +270,16 @@ public sealed class LeaderboardServer : IDisposable
         {
             return null;
         }
-        string text = value.ValueKind == JsonValueKind.String ? value.GetString()
+        return value.ValueKind == JsonValueKind.String ? value.GetString()
             : value.ValueKind == JsonValueKind.Number ? value.GetRawText()
             : null;
-        return text != null && text.Length > MaxTextLength ? text.Substring(0, MaxTextLength) : text;
     }
 
     static byte[] ReadBody(HttpListenerRequest request)
     {
         using (MemoryStream memory = new MemoryStream())
         {
-            byte[] buffer = new byte[8192];
-            int read;
-            while ((read = request.InputStream.Read(buffer, 0, buffer.Length)) > 0)
-            {
-                if (memory.Length + read > MaxBodyBytes)
-                {
-                    return null;
-                }
-                memory.Write(buffer, 0, read);
-            }
+            request.InputStream.CopyTo(memory);
             return memory.ToArray();
         }
     }

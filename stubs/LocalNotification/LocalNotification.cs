@@ -1,5 +1,5 @@
 // Stand-in for the Android local-notifications plugin (LocalNotification): nothing is shown on a
-// device; what is scheduled (id, delay, title, message) and what is cleared is printed and kept.
+// device; what is scheduled (id, delay, title, message) is printed and kept until it is cleared.
 // Scheduling an id that is already scheduled replaces it, as the plugin does.
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,9 +30,6 @@ public static class LocalNotification
         get { return scheduled.ToArray(); }
     }
 
-    /// <summary>Stand-in only: how many notifications ClearNotifications has cancelled in all.</summary>
-    public static int ClearedCount { get; private set; }
-
     public static void SendNotification(int id, long delayMs, string title, string message, Color32 bgColor,
         bool sound, bool vibrate, bool lights, string bigIcon)
     {
@@ -47,13 +44,11 @@ public static class LocalNotification
         {
             Debug.Log("Notifications cleared: " + scheduled.Count);
         }
-        ClearedCount += scheduled.Count;
         scheduled.Clear();
     }
 
     internal static void Reset()
     {
         scheduled.Clear();
-        ClearedCount = 0;
     }
 }

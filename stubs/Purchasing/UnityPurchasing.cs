@@ -1,14 +1,18 @@
 // Stand-in for Unity IAP's store (UnityEngine.Purchasing: StandardPurchasingModule,
 // ConfigurationBuilder, UnityPurchasing, IStoreListener, IStoreController, IExtensionProvider).
-// The store knows the products the builder was given, priced by type (consumable $0.99,
-// non-consumable $1.99), and answers on a later frame. It takes no money: every
+// The store knows the products the builder was given, priced from its catalogue (the data file
+// Purchasing/StoreCatalogue.json next to the stand-in assembly: product id -> price in US dollars;
+// a product not in it has no price), and answers on a later frame. It takes no money: every
 // purchase fails with PaymentDeclined, unless a test's own code has called
 // StandardPurchasingModule.PayForTests(true); then purchases are paid and go to ProcessPurchase
 // (a non-consumable only once). Without network, initialization waits for the network to come back
 // and purchases fail with PurchasingUnavailable.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using StandIns;
 
 namespace UnityEngine.Purchasing
@@ -124,16 +128,15 @@ namespace UnityEngine.Purchasing
         internal Store(IStoreListener listener, List<ProductDefinition> definitions)
         {
             this.listener = listener;
-            products = new ProductCollection(definitions.Select(d => new Product(d, Metadata(d))));
+            string file = Path.Combine(AppContext.BaseDirectory, "Purchasing", "StoreCatalogue.json");
+            using (JsonDocument catalogue = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }))
+            {
+                products = new ProductCollection(definitions.Select(d => new Product(d, new ProductMetadata(
+                    catalogue.RootElement.TryGetProperty(d.id, out JsonElement price) ? "$" + price.GetDecimal().ToString(CultureInfo.InvariantCulture) : ""))));
+            }
         }
 
         public ProductCollection products { get; private set; }
-
-        static ProductMetadata Metadata(ProductDefinition definition)
-        {
-            decimal price = definition.type == ProductType.Consumable ? 0.99m : 1.99m;
-            return new ProductMetadata("$" + price.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        }
 
         public void InitiatePurchase(string productId)
         {

@@ -7,8 +7,7 @@ namespace StandIns
         /// <summary>
         /// Forgets the SDKs' in-memory state: Facebook init and session (the session file under
         /// persistentDataPath stays), ironSource agent and event handlers, Play Games sign-in and
-        /// scores, the store's owned products, analytics events, topics, remote config values,
-        /// toasts and notifications. The purchase switch (StandardPurchasingModule.PayForTests) is
+        /// scores, the store's owned products, remote config values and notifications. The purchase switch (StandardPurchasingModule.PayForTests) is
         /// left as the test set it.
         /// </summary>
         public static void ResetAll()
@@ -17,13 +16,10 @@ namespace StandIns
             IronSource.Reset();
             GooglePlayGames.PlayGamesPlatform.Reset();
             UnityEngine.Purchasing.Store.owned.Clear();
-            Firebase.Analytics.FirebaseAnalytics.Reset();
-            Firebase.Messaging.FirebaseMessaging.Reset();
             Firebase.RemoteConfig.FirebaseRemoteConfig.Reset();
             RGPlugins.PluginsManager.SetVariables(new System.Collections.Generic.Dictionary<string, string>());
             RGPlugins.RGPluginsManager.initialized = false;
             RGPlugins.RGAdMediationManager.initialized = false;
-            ToastPlugin.ToastHelper.Reset();
             LocalNotification.Reset();
         }
     }

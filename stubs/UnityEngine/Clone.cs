@@ -15,14 +15,13 @@ namespace UnityEngine
     {
         const int MaxDepth = 7;
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion? rotation)
+        internal static Object Instantiate(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             if (ReferenceEquals(original, null) || original.destroyed)
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
             GameObject source = original as GameObject ?? (original as Component)?.go;
-            if (source == null) return CloneAsset(original);
 
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             Engine.suspended++;
@@ -37,27 +36,11 @@ namespace UnityEngine
                     else if (pair.Key is RectTransform rt) CopyFields(rt, pair.Value, map);
                 }
                 Transform ct = clone.transformRef;
-                Transform st = source.transformRef;
+                ct.SetParentRaw(parent);
                 if (position.HasValue)
                 {
-                    ct.SetParentRaw(parent);
                     ct.position = position.Value;
                     ct.rotation = rotation.Value;
-                }
-                else if (parent != null && !worldStays)
-                {
-                    ct.SetParentRaw(parent);
-                }
-                else
-                {
-                    Vector3 wp = st.position;
-                    Quaternion wr = st.rotation;
-                    Vector3 ws = st.lossyScale;
-                    ct.SetParentRaw(parent);
-                    ct.position = wp;
-                    ct.rotation = wr;
-                    Vector3 ps = parent != null ? parent.lossyScale : Vector3.one;
-                    ct.localScl = new Vector3(ps.x == 0f ? 0f : ws.x / ps.x, ps.y == 0f ? 0f : ws.y / ps.y, ps.z == 0f ? 0f : ws.z / ps.z);
                 }
             }
             finally
@@ -94,21 +77,6 @@ namespace UnityEngine
                 cc.transformRef.SetParentRaw(d);
             }
             return dst;
-        }
-
-        static Object CloneAsset(Object original)
-        {
-            Object copy = (Object)New(original.GetType());
-            copy.EnsureId();
-            copy.objectName = original.objectName + "(Clone)";
-            CopyFields(original, copy, new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance) { [original] = copy });
-            if (copy is ScriptableObject so)
-            {
-                Engine.Send(so, "Awake");
-                so.enabledState = true;
-                Engine.Send(so, "OnEnable");
-            }
-            return copy;
         }
 
         internal static bool IsEngineType(Type t) => t.Assembly == typeof(Object).Assembly && t.Namespace != null && t.Namespace.StartsWith("UnityEngine", StringComparison.Ordinal);

@@ -19,7 +19,6 @@ namespace UnityEngine
         // While above zero no message is sent (a scene builder is running).
         internal static int suspended;
         internal static bool inFrame;
-        internal static int activeScene;
         internal static int pendingScene = -1;
 
         static readonly List<Object> pendingDestroy = new List<Object>();
@@ -381,7 +380,6 @@ namespace UnityEngine
             pendingDestroy.Clear();
             delayedDestroy.RemoveAll(p => p.Key.destroyed);
             Compact();
-            activeScene = index;
             suspended++;
             try
             {
@@ -416,7 +414,6 @@ namespace UnityEngine
             Physics.ClearContacts();
             suspended = 0;
             pendingScene = -1;
-            activeScene = 0;
             inFrame = false;
         }
     }

@@ -5,15 +5,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
     public abstract class UnityEventBase
     {
         internal List<Delegate> listeners = new List<Delegate>();
-
-        public void RemoveAllListeners() => listeners.Clear();
 
         protected void AddDelegate(Delegate d)
         {
@@ -24,13 +21,6 @@ namespace UnityEngine.Events
         {
             foreach (Delegate d in listeners.ToArray()) call(d);
         }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
-        public void AddListener(UnityAction call) => AddDelegate(call);
-        public void Invoke() => InvokeAll(d => ((UnityAction)d)());
     }
 
     [Serializable]

@@ -175,7 +175,6 @@ namespace UnityEngine
         public static Vector3 mousePosition => new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
-        public static bool GetMouseButton(int button) => button == 0 && mouseDown;
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
 
         internal static void ResetState()

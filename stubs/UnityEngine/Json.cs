@@ -13,7 +13,6 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using UnityEngine.Events;
-using UnityEngine.Serialization;
 
 namespace UnityEngine
 {
@@ -21,9 +20,7 @@ namespace UnityEngine
     {
         const int MaxDepth = 10;
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null) return "";
             Type t = obj.GetType();
@@ -31,8 +28,6 @@ namespace UnityEngine
             using MemoryStream stream = new MemoryStream();
             JsonWriterOptions options = new JsonWriterOptions
             {
-                Indented = prettyPrint,
-                IndentSize = 4,
                 Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
                 SkipValidation = true
             };
@@ -78,14 +73,9 @@ namespace UnityEngine
                 w.WriteBooleanValue((bool)v);
                 return;
             }
-            if (t == typeof(float) || t == typeof(double))
+            if (t == typeof(float))
             {
-                w.WriteRawValue(FormatReal(Convert.ToDouble(v, CultureInfo.InvariantCulture), t == typeof(float) ? ((float)v).ToString("R", CultureInfo.InvariantCulture) : ((double)v).ToString("R", CultureInfo.InvariantCulture)), true);
-                return;
-            }
-            if (t == typeof(char))
-            {
-                w.WriteNumberValue((int)(char)v);
+                w.WriteRawValue(FormatReal((float)v), true);
                 return;
             }
             if (t.IsEnum)
@@ -109,22 +99,15 @@ namespace UnityEngine
                 w.WriteEndArray();
                 return;
             }
-            if (t == typeof(AnimationCurve))
-            {
-                w.WriteStartObject();
-                w.WritePropertyName("keys");
-                WriteValue(w, v != null ? ((AnimationCurve)v).keys : new Keyframe[0], typeof(Keyframe[]), depth);
-                w.WriteEndObject();
-                return;
-            }
             if (v == null) v = Cloner.New(t);
             WriteObject(w, v, depth);
         }
 
         // Unity writes floats in their shortest exact form, with ".0" on whole numbers.
-        static string FormatReal(double d, string text)
+        static string FormatReal(float f)
         {
-            if (double.IsNaN(d) || double.IsInfinity(d)) return text;
+            string text = f.ToString("R", CultureInfo.InvariantCulture);
+            if (float.IsNaN(f) || float.IsInfinity(f)) return text;
             if (text.IndexOf('.') < 0 && text.IndexOf('E') < 0 && text.IndexOf('e') < 0) text += ".0";
             return text;
         }
@@ -162,20 +145,7 @@ namespace UnityEngine
             foreach (FieldInfo f in Cloner.InstanceFields(target.GetType()))
             {
                 if (!Cloner.IsSerialized(f) || Skipped(f.FieldType)) continue;
-                JsonNode node = null;
-                bool found = json.TryGetPropertyValue(f.Name, out node);
-                if (!found)
-                {
-                    foreach (FormerlySerializedAsAttribute old in f.GetCustomAttributes<FormerlySerializedAsAttribute>())
-                    {
-                        if (json.TryGetPropertyValue(old.oldName, out node))
-                        {
-                            found = true;
-                            break;
-                        }
-                    }
-                }
-                if (!found || node == null) continue;
+                if (!json.TryGetPropertyValue(f.Name, out JsonNode node) || node == null) continue;
                 if (TryRead(node, f.FieldType, f.GetValue(target), depth + 1, out object value)) f.SetValue(target, value);
             }
         }
@@ -233,15 +203,6 @@ namespace UnityEngine
                     value = result;
                     return true;
                 }
-                if (t == typeof(AnimationCurve))
-                {
-                    if (node is JsonObject curveJson && TryRead(curveJson["keys"], typeof(Keyframe[]), null, depth, out object keys))
-                    {
-                        value = new AnimationCurve((Keyframe[])keys);
-                        return true;
-                    }
-                    return false;
-                }
                 if (!(node is JsonObject obj)) return false;
                 object target = existing ?? Cloner.New(t);
                 ReadInto(target, obj, depth);
@@ -257,9 +218,6 @@ namespace UnityEngine
         static object ParseNumber(string text, Type t)
         {
             if (t == typeof(float)) return float.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
-            if (t == typeof(double)) return double.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
-            if (t == typeof(char)) return (char)int.Parse(text, CultureInfo.InvariantCulture);
-            if (t == typeof(ulong)) return ulong.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
             decimal d = decimal.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
             return Convert.ChangeType(decimal.Truncate(d), t, CultureInfo.InvariantCulture);
         }

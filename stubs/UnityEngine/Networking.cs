@@ -79,7 +79,6 @@ namespace UnityEngine.Networking
     {
         internal UnityWebRequest request;
 
-        public UnityWebRequest webRequest => request;
         public override bool isDone => request.isDone;
     }
 
@@ -105,8 +104,7 @@ namespace UnityEngine.Networking
         static readonly HttpClient client = new HttpClient(new SocketsHttpHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(30) };
 
         readonly Dictionary<string, string> headers = new Dictionary<string, string>();
-        Dictionary<string, string> responseHeaders = new Dictionary<string, string>();
-        Task<(long code, byte[] body, Dictionary<string, string> headers, string error)> task;
+        Task<(long code, byte[] body, string error)> task;
         UnityWebRequestAsyncOperation operation;
         int sentFrame;
         bool finished;
@@ -169,7 +167,6 @@ namespace UnityEngine.Networking
             headers[name] = value;
         }
 
-        public string GetResponseHeader(string name) => responseHeaders.TryGetValue(name, out string v) ? v : null;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -179,7 +176,7 @@ namespace UnityEngine.Networking
             string refusal = Refusal();
             if (refusal != null)
             {
-                task = Task.FromResult<(long, byte[], Dictionary<string, string>, string)>((0, null, new Dictionary<string, string>(), refusal));
+                task = Task.FromResult<(long, byte[], string)>((0, null, refusal));
             }
             else
             {
@@ -216,26 +213,23 @@ namespace UnityEngine.Networking
             return message;
         }
 
-        static async Task<(long, byte[], Dictionary<string, string>, string)> Send(HttpRequestMessage message, int seconds)
+        static async Task<(long, byte[], string)> Send(HttpRequestMessage message, int seconds)
         {
             try
             {
                 using var cts = new System.Threading.CancellationTokenSource(TimeSpan.FromSeconds(seconds));
                 using HttpResponseMessage response = await client.SendAsync(message, cts.Token).ConfigureAwait(false);
                 byte[] body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                Dictionary<string, string> received = new Dictionary<string, string>();
-                foreach (var h in response.Headers) received[h.Key] = string.Join(", ", h.Value);
-                foreach (var h in response.Content.Headers) received[h.Key] = string.Join(", ", h.Value);
                 string error = (int)response.StatusCode >= 400 ? "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase : null;
-                return ((long)response.StatusCode, body, received, error);
+                return ((long)response.StatusCode, body, error);
             }
             catch (OperationCanceledException)
             {
-                return (0, null, new Dictionary<string, string>(), "Request timeout");
+                return (0, null, "Request timeout");
             }
             catch (HttpRequestException)
             {
-                return (0, null, new Dictionary<string, string>(), "Cannot connect to destination host");
+                return (0, null, "Cannot connect to destination host");
             }
         }
 
@@ -244,7 +238,6 @@ namespace UnityEngine.Networking
             var answer = task.GetAwaiter().GetResult();
             finished = true;
             responseCode = answer.code;
-            responseHeaders = answer.headers;
             error = answer.error;
             if (answer.code == 0) result = Result.ConnectionError;
             else if (answer.code >= 400) result = Result.ProtocolError;

@@ -14,21 +14,9 @@ namespace UnityEngine
         Acceleration = 5
     }
 
-    public enum PhysicMaterialCombine
-    {
-        Average = 0,
-        Minimum = 2,
-        Multiply = 1,
-        Maximum = 3
-    }
-
     public class PhysicMaterial : Object
     {
         public float bounciness;
-        public float dynamicFriction = 0.6f;
-        public float staticFriction = 0.6f;
-        public PhysicMaterialCombine bounceCombine = PhysicMaterialCombine.Average;
-        public PhysicMaterialCombine frictionCombine = PhysicMaterialCombine.Average;
 
         public PhysicMaterial() { }
 
@@ -41,8 +29,6 @@ namespace UnityEngine
     [Serializable]
     public struct LayerMask
     {
-        static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-
         int mask;
 
         public int value
@@ -53,16 +39,6 @@ namespace UnityEngine
 
         public static implicit operator int(LayerMask mask) => mask.mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { mask = intVal };
-
-        public static int NameToLayer(string layerName)
-        {
-            for (int i = 0; i < builtIn.Length; i++)
-            {
-                if (builtIn[i].Length > 0 && builtIn[i] == layerName) return i;
-            }
-            return -1;
-        }
-
     }
 
     public struct Ray
@@ -105,12 +81,9 @@ namespace UnityEngine
         internal ContactPoint[] contactPoints;
 
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
         public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => collider != null ? collider.transform : null;
         public ContactPoint[] contacts => contactPoints;
-        public ContactPoint GetContact(int index) => contactPoints[index];
     }
 
     public class Rigidbody : Component
@@ -125,7 +98,7 @@ namespace UnityEngine
         public float maxAngularVelocity = 7f;
 
         [NonSerialized] internal Vector3 pendingForce, pendingAcceleration, pendingImpulse, pendingVelocityChange;
-        [NonSerialized] internal Vector3 pendingTorque, pendingAngularImpulse;
+        [NonSerialized] internal Vector3 pendingTorque;
 
         public Vector3 position
         {
@@ -148,19 +121,12 @@ namespace UnityEngine
             }
         }
 
-        public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
-
-        // The body is taken as a unit sphere of inertia: torque / mass.
+        // The body is taken as a unit sphere of inertia: torque / mass. Only ForceMode.Force is
+        // passed.
         public void AddTorque(Vector3 torque, ForceMode mode)
         {
             if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: pendingTorque += torque / mass; break;
-                case ForceMode.Acceleration: pendingTorque += torque; break;
-                case ForceMode.Impulse: pendingAngularImpulse += torque / mass; break;
-                case ForceMode.VelocityChange: pendingAngularImpulse += torque; break;
-            }
+            pendingTorque += torque / mass;
         }
 
         internal void Integrate(float dt)
@@ -177,7 +143,7 @@ namespace UnityEngine
             v *= 1f / (1f + drag * dt);
             velocity = v;
 
-            Vector3 w = angularVelocity + pendingTorque * dt + pendingAngularImpulse;
+            Vector3 w = angularVelocity + pendingTorque * dt;
             w *= 1f / (1f + angularDrag * dt);
             if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
             angularVelocity = w;
@@ -194,7 +160,7 @@ namespace UnityEngine
         void ClearPending()
         {
             pendingForce = pendingAcceleration = pendingImpulse = pendingVelocityChange = Vector3.zero;
-            pendingTorque = pendingAngularImpulse = Vector3.zero;
+            pendingTorque = Vector3.zero;
         }
     }
 
@@ -320,7 +286,7 @@ namespace UnityEngine
 
             HashSet<(Collider, Collider)> nowTouching = new HashSet<(Collider, Collider)>();
             HashSet<(Collider, Collider)> nowOverlapping = new HashSet<(Collider, Collider)>();
-            List<(Collider, Collider, Vector3, Vector3, Vector3)> contacts = new List<(Collider, Collider, Vector3, Vector3, Vector3)>();
+            List<(Collider, Collider, Vector3, Vector3)> contacts = new List<(Collider, Collider, Vector3, Vector3)>();
 
             foreach (Rigidbody rb in Engine.bodies.ToArray())
             {
@@ -365,12 +331,12 @@ namespace UnityEngine
             // Contacts ended this step.
             foreach (var pair in touching)
             {
-                if (!nowTouching.Contains(pair)) SendCollision("OnCollisionExit", pair.Item1, pair.Item2, Vector3.zero, Vector3.zero, Vector3.zero);
+                if (!nowTouching.Contains(pair)) SendCollision("OnCollisionExit", pair.Item1, pair.Item2, Vector3.zero, Vector3.zero);
             }
             foreach (var c in contacts)
             {
                 string message = touching.Contains(Key(c.Item1, c.Item2)) ? "OnCollisionStay" : "OnCollisionEnter";
-                SendCollision(message, c.Item1, c.Item2, c.Item3, c.Item4, c.Item5);
+                SendCollision(message, c.Item1, c.Item2, c.Item3, c.Item4);
             }
             touching.Clear();
             touching.UnionWith(nowTouching);
@@ -392,7 +358,7 @@ namespace UnityEngine
         static (Collider, Collider) TriggerKey(Collider a, Collider b) => a.instanceId < b.instanceId ? (a, b) : (b, a);
 
         // Pushes the body's sphere out of a solid box and reflects the velocity going into it.
-        static bool SphereBox(Rigidbody rb, Collider mineCollider, ref Shape mine, Shape box, List<(Collider, Collider, Vector3, Vector3, Vector3)> contacts, HashSet<(Collider, Collider)> nowTouching)
+        static bool SphereBox(Rigidbody rb, Collider mineCollider, ref Shape mine, Shape box, List<(Collider, Collider, Vector3, Vector3)> contacts, HashSet<(Collider, Collider)> nowTouching)
         {
             Vector3 c = mine.center;
             Vector3 q = Vector3.Max(box.min, Vector3.Min(box.max, c));
@@ -421,7 +387,6 @@ namespace UnityEngine
                 depth = pen[best] + mine.radius;
                 q = c - normal * pen[best];
             }
-            Vector3 relative = rb.velocity;
             if (depth > 0f)
             {
                 rb.go.transformRef.position += normal * depth;
@@ -434,41 +399,29 @@ namespace UnityEngine
                 rb.velocity -= (1f + e) * vn * normal;
             }
             var key = Key(mineCollider, box.collider);
-            if (nowTouching.Add(key)) contacts.Add((mineCollider, box.collider, q, normal, relative));
+            if (nowTouching.Add(key)) contacts.Add((mineCollider, box.collider, q, normal));
             return true;
         }
 
+        // The two bouncinesses averaged, Unity's default combine.
         static float Bounce(PhysicMaterial a, PhysicMaterial b)
         {
             float ea = a != null ? a.bounciness : 0f, eb = b != null ? b.bounciness : 0f;
-            PhysicMaterialCombine ca = a != null ? a.bounceCombine : PhysicMaterialCombine.Average;
-            PhysicMaterialCombine cb = b != null ? b.bounceCombine : PhysicMaterialCombine.Average;
-            PhysicMaterialCombine mode = (PhysicMaterialCombine)Math.Max((int)ca, (int)cb);
-            switch (mode)
-            {
-                case PhysicMaterialCombine.Maximum: return Math.Max(ea, eb);
-                case PhysicMaterialCombine.Minimum: return Math.Min(ea, eb);
-                case PhysicMaterialCombine.Multiply: return ea * eb;
-                default: return (ea + eb) / 2f;
-            }
+            return (ea + eb) / 2f;
         }
 
-        static void SendCollision(string message, Collider body, Collider other, Vector3 point, Vector3 normal, Vector3 relative)
+        static void SendCollision(string message, Collider body, Collider other, Vector3 point, Vector3 normal)
         {
             if (body.destroyed || other.destroyed) return;
             Rigidbody rb = body.attachedRigidbody;
             Collision toBody = new Collision
             {
                 collider = other,
-                rigidbody = other.attachedRigidbody,
-                relativeVelocity = relative,
                 contactPoints = new[] { new ContactPoint { point = point, normal = normal } }
             };
             Collision toOther = new Collision
             {
                 collider = body,
-                rigidbody = rb,
-                relativeVelocity = relative,
                 contactPoints = new[] { new ContactPoint { point = point, normal = -normal } }
             };
             SendTo(body.go, rb != null ? rb.go : null, message, toBody);
@@ -496,12 +449,8 @@ namespace UnityEngine
         // ---- queries ----
 
         // Triggers are hit too, as with Unity's default settings.
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Cast(origin, direction, maxDistance, DefaultRaycastLayers, out hitInfo);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => Cast(origin, direction, maxDistance, layerMask, out hitInfo);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Cast(ray.origin, ray.direction, maxDistance, DefaultRaycastLayers, out hitInfo);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => Cast(ray.origin, ray.direction, maxDistance, layerMask, out hitInfo);
         public static bool Linecast(Vector3 start, Vector3 end) => Linecast(start, end, out _, DefaultRaycastLayers);
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask) => Linecast(start, end, out _, layerMask);
 
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
         {

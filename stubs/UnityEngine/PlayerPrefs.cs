@@ -111,14 +111,5 @@ namespace UnityEngine
             }
             Save();
         }
-
-        public static void DeleteAll()
-        {
-            lock (gate)
-            {
-                values.Clear();
-            }
-            Save();
-        }
     }
 }

@@ -102,10 +102,6 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public float time { get; set; } = 5f;
-        public bool emitting { get; set; } = true;
-
-        public void Clear() { }
     }
 
     // Playing from Play until Stop; Play and Stop include the child systems, as in Unity.
@@ -134,8 +130,6 @@ namespace UnityEngine
 
     public abstract class StateMachineBehaviour : ScriptableObject
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
@@ -145,16 +139,8 @@ namespace UnityEngine
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         string state = "";
 
-        public float speed { get; set; } = 1f;
-
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters.Remove(name);
         public void SetBool(string name, bool value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
 
         public void Play(string stateName) => state = stateName;
 
@@ -207,7 +193,6 @@ namespace UnityEngine
         [NonSerialized] double startedAt = -1;
 
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public bool mute { get; set; }
         public bool loop { get; set; }
 
@@ -222,8 +207,6 @@ namespace UnityEngine
         }
 
         public void Play() => startedAt = Time.realtimeExact;
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() => startedAt = -1;
     }
 

@@ -50,8 +50,6 @@ namespace UnityEngine.EventSystems
         {
             raycastResults.Clear();
         }
-
-        public bool IsPointerOverGameObject() => false;
     }
 }
 
@@ -60,21 +58,12 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
     }
 
     public class Image : Graphic
     {
-        float fill = 1f;
-
         public Sprite sprite { get; set; }
         public Sprite overrideSprite { get; set; }
-
-        public float fillAmount
-        {
-            get => fill;
-            set => fill = Mathf.Clamp01(value);
-        }
     }
 
     public class Text : Graphic
@@ -95,10 +84,6 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent { }
-
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
     }
 
     public class Toggle : Selectable
