@@ -34,6 +34,7 @@ namespace Tests
             // ground more than a road's length behind that point (a trigger just past each road's
             // end would have left at most 110 of ground behind the ball).
             Play.Run(game, "wait 2", "call PopupGameOver OnCollect", "wait 3", "tap");
+            // currentRoad passes the chain's count + 1 once a road has been recycled.
             for (int i = 0; i < 1200 && !(ball.transform.position.y < 1 && roads.currentRoad > roads.loadedRoadBlocks.Count + 1); i++)
                 game.Execute("wait 0.02");
             float sentFrom = ball.transform.position.z;
