@@ -138,7 +138,7 @@ namespace Example
                     case "toggle":
                         object owner = FindTarget(w[1], null);
                         Toggle toggle = (Toggle)Wiring.Field(owner.GetType(), w[2]).GetValue(owner);
-                        if (!toggle.gameObject.activeInHierarchy || !toggle.interactable || Hidden(toggle.transform))
+                        if (!Pressable(toggle))
                             throw new Exception("the toggle " + w[1] + "." + w[2] + " is hidden or not interactable");
                         toggle.isOn = !toggle.isOn;
                         Host.Frame();
@@ -228,7 +228,7 @@ namespace Example
             }
             List<ButtonCall> buttons = UnityEngine.Object.FindObjectsOfType<ButtonCall>(true).Where(c => c.method == methodName && c.target != null).ToList();
             HashSet<Component> pressable = new HashSet<Component>(buttons
-                .Where(c => c.gameObject.activeInHierarchy && c.GetComponent<Button>().interactable && !Hidden(c.transform)).Select(c => c.target));
+                .Where(c => Pressable(c.GetComponent<Button>())).Select(c => c.target));
             Component best = null;
             int bestScore = -1;
             foreach (Component c in Components())
@@ -258,6 +258,12 @@ namespace Example
                     return true;
             }
             return false;
+        }
+
+        /// <summary>Whether a button or toggle can be pressed: shown, interactable and not hidden.</summary>
+        static bool Pressable(Selectable s)
+        {
+            return s.gameObject.activeInHierarchy && s.interactable && !Hidden(s.transform);
         }
 
         /// <summary>
