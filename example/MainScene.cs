@@ -67,7 +67,6 @@ namespace Example
             CameraManager camera = cam.Add<CameraManager>();
             camera.InitialPos = Go("CameraStart", null, cam.transform.position).transform;
             camera.InitialPos.rotation = cam.transform.rotation;
-            camera.LineCastMask = ~0;
             camera.MaxExpectedHeight = 200;
             camera.smoothening = 0.13f;
             Go("UI Camera", null, "AnotherMainCamera").Add<Camera>();
@@ -78,6 +77,8 @@ namespace Example
 
             PhysicMaterial ballPhysics = new PhysicMaterial("Ball") { bounciness = 0.4f };
             GameObject ballGo = Go("Ball", null, new Vector3(0.3f, 2.2f, 15));
+            ballGo.layer = 8; // the ball's own layer: the camera's line of sight looks past it
+            camera.LineCastMask = ~(1 << ballGo.layer);
             Rigidbody body = ballGo.Add<Rigidbody>();
             body.isKinematic = true;
             body.useGravity = false;

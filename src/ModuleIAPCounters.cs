@@ -20,9 +20,14 @@ public class ModuleIAPCounters : Module
     void Start()
     {//IAP purchased
         SetCount();
-        // Added in Start and never removed, unlike the state handler that follows OnEnable and
-        // OnDisable.
+        // Added in Start and removed when the module is destroyed, unlike the state handler that
+        // follows OnEnable and OnDisable.
         TeltaNex.GameEvents.OnIAPpurchased += SetCount;
+    }
+
+    void OnDestroy()
+    {
+        TeltaNex.GameEvents.OnIAPpurchased -= SetCount;
     }
 
     public override void Show()

@@ -14,7 +14,7 @@ public class PingPongObject : MonoBehaviour {
     void Start ()
     {
         startPos = transform.position;
-        targetPos = new Vector3(transform.position.x, transform.position.y + 2, transform.position.z);
+        targetPos = transform.position + transform.up * 2;
     }
 	
 	// Update is called once per frame

@@ -114,10 +114,16 @@ namespace Tests
             Assert.Equal(paidTaps + 2, s.GetUpgradeLevel(Upgrade.Power));
             Assert.True(s.GetTotalCash() < cash);
 
-            // Closing and opening the panel offers the video again; it upgrades without cash.
+            // Closing and opening the panel offers the video again; it upgrades without cash, and
+            // only once its reward comes does it count toward an upgrade challenge.
             cash = s.GetTotalCash();
-            Play.Run(game, "call ModuleUpgrade OnSelectUpgrade power", "call ModuleUpgrade OnSelectUpgrade power",
-                "call ModuleUpgrade OnApplyUpgrade power", "wait 1");
+            Challenge upgrades = new Challenge { obstacles = TypeOfAchievement.PowerUpgrade, amount = 10, targetTime = "" };
+            game.Challenges.challenegeData.currentChallenges = new System.Collections.Generic.List<Challenge> { upgrades };
+            Play.Run(game, "call ModuleUpgrade OnSelectUpgrade power", "call ModuleUpgrade OnSelectUpgrade power");
+            UnityEngine.Object.FindObjectOfType<ModuleUpgrade>().OnApplyUpgrade("power"); // the video starts
+            Assert.Equal(0, upgrades.progressValue);
+            Play.Run(game, "wait 1");
+            Assert.Equal(1, upgrades.progressValue);
             Assert.Equal(paidTaps + 3, s.GetUpgradeLevel(Upgrade.Power));
             Assert.Equal(cash, s.GetTotalCash());
             Assert.Equal(1, IronSource.Agent.RewardedVideosWatched);

@@ -19,8 +19,8 @@ namespace Tests
             {
                 string shown = Play.Run(game, "call PopupInfo On" + page, "wait 0.3", "screen");
                 Assert.Contains("popup " + page + ":", shown);
-                // AboutUs leaves through Info's own Hide, which refuses before the terms are accepted.
-                Assert.Equal(page == "AboutUs", shown.Contains("popup Info:"));
+                // Info closes behind every page, AboutUs too, though the terms are not accepted yet.
+                Assert.DoesNotContain("popup Info:", shown);
                 if (page == "AboutUs")
                     Assert.Contains("DEVICE ID", shown);
                 shown = Play.Run(game, "call " + type + " Hide", "screen");

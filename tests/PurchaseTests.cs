@@ -40,6 +40,7 @@ namespace Tests
             StandardPurchasingModule.PayForTests(true);
             try
             {
+                Play.Run(game, "key R", "wait 3"); // the main scene loaded again first
                 int raised = 0;
                 GameEvents.OnIAPpurchased += () => raised++;
                 Singleton<AdsManager>.Instance.ShowBannerAd(BannerID.Ingame);

@@ -59,6 +59,9 @@ namespace Tests
             Assert.Equal(18, EncryptedPrefs.GetInt("WicketCount"));
             s.SetBallCount(-2);
             Assert.Equal(0, s.GetBallCount());
+            s.SetBallCountForIAP(6);
+            Assert.Equal(6, s.GetBallCount());
+            Assert.Equal(6, EncryptedPrefs.GetInt("WicketCount"));
             game.Stop();
         }
 
@@ -87,6 +90,14 @@ namespace Tests
                 Assert.Equal(1, c.get());
                 Assert.Equal(DateTime.Now.Date, DateTime.Parse(EncryptedPrefs.GetString("CurrentDateCap")));
             }
+
+            // The first cap checked on a new day resets the others too.
+            foreach (var c in caps)
+                c.set(c.perDay + 1);
+            EncryptedPrefs.SetString("CurrentDateCap", DateTime.Now.Date.AddDays(-1).ToString());
+            Assert.True(s.CanViewAd(CapVariable.Free_Gems_Store));
+            Assert.True(s.CanViewAd(CapVariable.Reward_Double));
+            Assert.True(s.CanViewAd(CapVariable.Over_Ads));
             game.Stop();
         }
     }

@@ -29,5 +29,17 @@ namespace Tests
             Assert.True(audio.musicSource.mute);
             game.Stop();
         }
+
+        [Fact]
+        public void AfterTheSceneReloadsLoginAndLogoutStillReachTheSettings()
+        {
+            Example.Game game = Play.MainScene();
+            string shown = Play.Run(game, "key R", "wait 3", "call ViewController ShowPopup Settings", "call PopupSettings OnFacebookLogin",
+                "wait 2", "call PopupSettings OnFacebookLogin", "wait 2", "screen");
+            Assert.DoesNotContain("Exception", shown);
+            Assert.Contains("Toast: You have been logged out successfully!", shown);
+            Assert.Contains("popup Settings: Settings | Diamonds 0 | Login", shown);
+            game.Stop();
+        }
     }
 }

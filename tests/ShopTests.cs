@@ -63,6 +63,11 @@ namespace Tests
             string shown = Play.Run(game, "call ViewController ShowPopup Characters", "call ModuleFriendSelection OnSelectCharacter 1", "screen");
             Assert.Contains("Aavishkar selected", shown);
             Assert.Equal(1, Active(Batsman.Instance.BatsmanObject));
+
+            // A saved bowler that this version has no object for yet falls back to the first.
+            EncryptedPrefs.SetInt("VillainSelected", Baller.Instance.Ballers.Length);
+            game = Play.Restart(game);
+            Assert.Equal(0, Active(Baller.Instance.Ballers));
             game.Stop();
         }
 

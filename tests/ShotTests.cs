@@ -37,6 +37,8 @@ namespace Tests
             Assert.True(distance > 0);
             Assert.Equal(distance, s.GetHighestDistanceCovered());
             Assert.Contains("popup GameOver: Well Done!! You are doing better! |", shown); // a new best
+            Assert.Contains("Added Ground Force", Play.Printed(game)); // the Bounce upgrade pushed off the ground
+            Assert.InRange(CameraManager.Instance.transform.eulerAngles.x, 0f, 30f); // the clear view follows the ball down
             Assert.Contains("Collect ₹" + paid + " ", shown);
 
             Play.Run(game, "call PopupGameOver OnCollect", "wait 2");
@@ -64,6 +66,12 @@ namespace Tests
             Assert.DoesNotContain("popup LevelUp", shown);
             Play.Run(game, "wait 1");
             Assert.Equal(GameState.Ready, s.CurrentState());
+
+            // Closed without a button, a level-up round still pays and goes to LevelUp.
+            Land(game, 2500);
+            Play.Run(game, "call PopupShop OnHome", "wait 2.5", "call PopupGameOver Hide", "wait 1.6");
+            Assert.Equal(GameState.LevelUp, s.CurrentState());
+            Assert.Equal(5, s.GetPlayerLevel());
             game.Stop();
         }
 

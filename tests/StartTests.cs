@@ -9,6 +9,7 @@ namespace Tests
         public void TermsAcceptedLoadTheMainSceneAndASecondRunSkipsThem()
         {
             Example.Game game = Play.Splash();
+            FirebaseRemoteConfigHandler.Instance.characterArray[1].characterName = "NoSuchKey"; // a price the server lacks
             string shown = Play.Run(game, "screen", "call PopupInfo Hide");
             Assert.Contains("popup Info", shown);
             Assert.Contains("Toast: You can not go back at this stage", shown);

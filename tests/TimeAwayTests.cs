@@ -70,6 +70,9 @@ namespace Tests
             SessionData s = game.Session;
             s.SetUpgradeLevel(Upgrade.Offline, 2);
             s.SetBallCount(2);
+            LeftAgo(100); // under one 120 s cycle: 20 s to the next ball
+            Play.Run(game, "focus true");
+            Assert.InRange(TimeManager.Instance.secondCounter, 19, 20);
             LeftAgo(630); // 10 minutes: 5 balls, and 10 × 9.4736 × 2 = 189
             Assert.DoesNotContain("popup OfflineEarning", Play.Run(game, "focus true", "wait 1", "screen"));
             Assert.Equal(7, s.GetBallCount()); // the upgrade guide not done: no offline money yet

@@ -57,12 +57,11 @@ namespace TeltaNex
         #region Monobehaviour API
         private void OnEnable()
         {
-            // Subscribed in OnEnable but removed only in OnDestroy, so disabling and re-enabling
-            // adds a second handler.
+            // Subscribed in OnEnable and removed in OnDisable, so a disabled handler plays nothing.
             GameEvents.OnStateChanged += OnGameStateChanged;
         }
 
-        private void OnDestroy()
+        private void OnDisable()
         {
             GameEvents.OnStateChanged -= OnGameStateChanged;
         }

@@ -63,7 +63,7 @@ namespace TeltaNex
                 if (TutorialsHandler.Instance.CheckForBounce)
                     TutorialsHandler.Instance.StartBounceTutorial();
             }
-            else
+            // Every collision sounds; on the ground the first two also add the Bounce upgrade's force.
             {
                 AudioManager.Instance.PlayClip(ClipType.BallBounce);
                 if (count > 0 && collision.gameObject.tag == "Ground")

@@ -33,6 +33,9 @@ namespace TeltaNex
                 Ballers[i].gameObject.SetActive(false);
             }
             Debug.Log("Cuurent Baller =====================================================" + currentBaller);
+            // As in EnableBaller, a villain with no bowler yet falls back to the first one.
+            if ((int)currentBaller >= Ballers.Length)
+                currentBaller = Villain.Paglu;
             Ballers[(int)currentBaller].gameObject.SetActive(true);
 
             BallMaterial.mainTexture = Balltexture[Data.Instance.sessionData.GetSelectedBall()];
@@ -44,6 +47,10 @@ namespace TeltaNex
         private void OnEnable()
         {
             GameEvents.OnStateChanged += ResetBaller;
+        }
+        private void OnDisable()
+        {
+            GameEvents.OnStateChanged -= ResetBaller;
         }
         private void Update()
         {
@@ -76,6 +83,7 @@ namespace TeltaNex
             }
             else
             {
+                Ballers[(int)currentBaller].gameObject.SetActive(false);
                 currentBaller = Villain.Paglu;
                 Debug.Log("New Villian are remaining to come");
             }

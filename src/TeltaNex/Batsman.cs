@@ -71,6 +71,10 @@ namespace TeltaNex
             else
             {
                 Data.Instance.sessionData.SetSelectedFriend(BatsmanObject.Length - 1);
+                foreach (BatsmanControlling battingPrefab in BatsmanObject)
+                {
+                    battingPrefab.gameObject.SetActive(false);
+                }
                 BatsmanObject[(int)currentBatsman].gameObject.SetActive(true);
                 if (isLaunched)
                 {

@@ -49,7 +49,7 @@ namespace TeltaNex
                     // Use SmoothDamp for smooth interpolation
                     transform.position = Vector3.SmoothDamp(transform.position, TargetPos, ref Vel, smoothening);
                 }
-                else if (Physics.Linecast(transform.position, BallScript.Instance.transform.position))
+                else if (Physics.Linecast(transform.position, BallScript.Instance.transform.position, LineCastMask))
                 {
                     // angle elavation
                     CameraAngle = new Vector3(Helper.Map(0, MaxExpectedHeight, 0, 90, MaxExpectedHeight), transform.eulerAngles.y, transform.eulerAngles.z);

@@ -254,8 +254,10 @@ namespace TeltaNex
             FB.API(query, HttpMethod.GET, delegate (IGraphResult results)
             {
                 // RawResult is parsed twice: MiniJSON for the raw list and SimpleJSON for indexed
-                // access. A result without data throws inside the callback.
+                // access. A result without data, such as an error, leaves the friend list as it was.
                 var dict = (Dictionary<string, object>)Json.Deserialize(results.RawResult);
+                if (dict == null || !dict.ContainsKey("data"))
+                    return;
                 JSONNode N = JSONNode.Parse(dict.ToJson());
 
                 Debug.Log("------------------------------------------------------------------------------------------" + N["data"].Count);
@@ -332,7 +334,9 @@ namespace TeltaNex
         public void PlayerNameCallback(IGraphResult result)
         {
             IDictionary dict = (IDictionary)result.ResultDictionary as IDictionary;
-            playerName = dict["first_name"].ToString();
+            // Without a first name the earlier name stays, and the score is still submitted.
+            if (dict != null && dict.Contains("first_name"))
+                playerName = dict["first_name"].ToString();
             if(IsLogIn())
             {
                 SubmitScore(Data.Instance.sessionData.GetHighestDistanceCovered());
@@ -415,6 +419,7 @@ namespace TeltaNex
                     Processjson(www.downloadHandler.text, apiType);
                 }
             }
+            www.Dispose();
 
         }
         /// <summary>

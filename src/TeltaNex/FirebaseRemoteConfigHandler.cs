@@ -77,16 +77,19 @@ namespace TeltaNex
             // the scene cannot load until this method reaches its end.
             UnityMainThreadDispatcher.Instance().Enqueue(StartTask());
 
+            long price;
             for (int i = 0; i < characterArray.Length; i++)
             {
-                // long.Parse throws on a missing or non-numeric value, which stops the method
-                // before hasFetched is set, so the splash coroutine keeps waiting.
-                remoteData.SetPrice(characterArray[i].character, long.Parse(PluginsManager.GetVariableValue(characterArray[i].characterName)));
+                // A missing or non-numeric value keeps the earlier price, so the method still
+                // reaches hasFetched and the splash coroutine goes on.
+                if (long.TryParse(PluginsManager.GetVariableValue(characterArray[i].characterName), out price))
+                    remoteData.SetPrice(characterArray[i].character, price);
             }
 
             for (int j = 0; j < villianArray.Length; j++)
             {
-                remoteData.SetPrice(villianArray[j].villain, long.Parse(PluginsManager.GetVariableValue(villianArray[j].villianName)));
+                if (long.TryParse(PluginsManager.GetVariableValue(villianArray[j].villianName), out price))
+                    remoteData.SetPrice(villianArray[j].villain, price);
 
             }
 

@@ -44,6 +44,7 @@ namespace TeltaNex
             {
                 Debug.Log(www.error);
             }
+            www.Dispose();
             routine = null;
         }
         /// <summary>

@@ -273,6 +273,9 @@ namespace TeltaNex
                             }
                             break;
                     }
+                    // Nothing was upgraded: the reward's ApplyUpgrade plays the effects.
+                    upgradeUI[(int)Helper.ToEnum<Upgrade>(upgrade)].Refresh();
+                    return;
                 }
             }
             else
@@ -280,8 +283,7 @@ namespace TeltaNex
                 Singleton<Data>.Instance.sessionData.ApplyUpgrade(Helper.ToEnum<Upgrade>(upgrade), false);
             }
 
-            // The sound, shine and challenge trigger all fire even if the video was unavailable
-            // and nothing was upgraded.
+            // The sound, shine and challenge trigger fire only when the upgrade was applied.
             Singleton<AudioManager>.Instance.PlayClip(ClipType.LevelUp);
             upgradeUI[(int)Helper.ToEnum<Upgrade>(upgrade)].button.GetComponent<Coffee.UIExtensions.UIShiny>().Play();
             upgradeUI[(int)Helper.ToEnum<Upgrade>(upgrade)].Refresh();
@@ -304,13 +306,24 @@ namespace TeltaNex
 
         /// <summary>
         /// This is the reward path. It applies currentUpgrade with true, then resets that upgrade's
-        /// run count and refreshes its panel, so the video offer cycles back to paid taps.
+        /// run count and refreshes its panel, so the video offer cycles back to paid taps; the
+        /// sound, shine and challenge trigger of a paid upgrade follow.
         /// </summary>
         public void ApplyUpgrade()
         {
             Singleton<Data>.Instance.sessionData.ApplyUpgrade(Helper.ToEnum<Upgrade>(currentUpgrade), true);
             upgradeUI[(int)Helper.ToEnum<Upgrade>(currentUpgrade)].CurrentRunCount = 0;
             upgradeUI[(int)Helper.ToEnum<Upgrade>(currentUpgrade)].Refresh();
+            Upgrade rewarded = Helper.ToEnum<Upgrade>(currentUpgrade);
+            Singleton<AudioManager>.Instance.PlayClip(ClipType.LevelUp);
+            upgradeUI[(int)rewarded].button.GetComponent<Coffee.UIExtensions.UIShiny>().Play();
+            // Offline upgrades advance no challenge.
+            if (rewarded == Upgrade.Power)
+                Singleton<ChallengesHandler>.Instance.OnChallenegeConditionTriggered(TypeOfAchievement.PowerUpgrade);
+            else if (rewarded == Upgrade.Speed)
+                Singleton<ChallengesHandler>.Instance.OnChallenegeConditionTriggered(TypeOfAchievement.SpeedUpgrade);
+            else if (rewarded == Upgrade.Bounce)
+                Singleton<ChallengesHandler>.Instance.OnChallenegeConditionTriggered(TypeOfAchievement.BounceUpgrade);
             // This is cleared last because the lines above still need the name.
             currentUpgrade = string.Empty;
         }

@@ -31,7 +31,7 @@ namespace TeltaNex
             // The text is set directly first, so the int.Parse in OnCoinCountChanged gets a
             // number.
             coinCount.text = Singleton<Data>.Instance.sessionData.GetCoinCount().ToString();
-            Singleton<AudioManager>.Instance.PlayClip(ClipType.PanelClose);
+            Singleton<AudioManager>.Instance.PlayClip(ClipType.PanelOpen);
             // The screen always opens on the friends tab (index 0).
             OnSelect(0);
             OnCoinCountChanged();

@@ -10,7 +10,7 @@ namespace TeltaNex
         public override void Show()
         {
             // This puts the terms back at the top every time the popup opens.
-            Content.transform.position = new Vector3(Content.position.x, 0f, 0f);
+            Content.anchoredPosition = new Vector2(Content.anchoredPosition.x, 0f);
             base.Show();
             Singleton<AudioManager>.Instance.PlayClip(ClipType.PanelOpen);
         }

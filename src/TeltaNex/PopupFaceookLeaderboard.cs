@@ -36,12 +36,17 @@ namespace TeltaNex
                 0.7f, null, null));
         }
         /// <summary>
-        /// These handlers are never unsubscribed, so they still fire while the popup is hidden.
+        /// These handlers stay until the popup is destroyed, so they still fire while it is hidden.
         /// </summary>
         public void Start()
         {
             GameEvents.OnFacebookLogin += OnFacebookLoginEvent;
             GameEvents.OnFacebookLogout += OnFacebookLogoutEvent;
+        }
+        private void OnDestroy()
+        {
+            GameEvents.OnFacebookLogin -= OnFacebookLoginEvent;
+            GameEvents.OnFacebookLogout -= OnFacebookLogoutEvent;
         }
         public override void Show()
         {
@@ -81,6 +86,8 @@ namespace TeltaNex
         public override void Hide()
         {
             base.Hide();
+            // A login tapped here but cancelled or failed no longer reopens the popup later.
+            Loggedinfromhere = false;
             Singleton<AudioManager>.Instance.PlayClip(ClipType.PanelClose);
         }
 

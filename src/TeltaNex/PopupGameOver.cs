@@ -60,7 +60,7 @@ namespace TeltaNex
 
                 // The ratio of the ball's z distance to the stored high-score position picks the
                 // title. For example, a ball at z 45 against a high score of 50 gives 0.9, which
-                // matches no branch, so the title from the previous showing stays.
+                // is close.
                 float highscore = Singleton<Data>.Instance.sessionData.GetHighScorePosition();
                 float ball = Singleton<BallScript>.Instance.gameObject.transform.position.z;
 
@@ -69,7 +69,7 @@ namespace TeltaNex
                 float factor = ball / highscore;
                 Debug.Log(factor);
 
-                // The order matters: the 0.5 check must come before 0.7 and 0.9, because each
+                // The order matters: the 0.5 check must come before 0.7 and 1, because each
                 // later branch only covers the band above the earlier ones.
                 if (factor >= 1f)
                 {
@@ -83,7 +83,7 @@ namespace TeltaNex
                 {
                     title.text = "You can do better!";
                 }
-                else if (factor < 0.9f)
+                else if (factor < 1f)
                 {
                     title.text = "You were close! \nBetter luck next time";
                 }
@@ -184,15 +184,14 @@ namespace TeltaNex
 
            
 
-            isLevelUp = false;
-
-            
             // This handles closing without a choice. It pays the plain amount, and OnCollect then
-            // schedules a second Hide call.
+            // schedules a second Hide call; it still reads isLevelUp, so the flag is cleared after.
             if (!isCollected)
             {
                 OnCollect();
             }
+
+            isLevelUp = false;
         }
 
         /// <summary>

@@ -100,9 +100,7 @@ namespace TeltaNex
 		public void OnAboutUs()
 		{
 			Singleton<AudioManager>.Instance.PlayClip(ClipType.TabClick);
-			// This link goes through the guarded Hide, unlike the others. Before acceptance, the
-			// popup stays open, but AboutUs is still shown after the delay.
-			Hide();
+			base.Hide();
 			Helper.Execute(this, ()=> 
 			{ 
 				Singleton<ViewController>.Instance.ShowPopup(PopupName.AboutUs); 

@@ -10,8 +10,8 @@ namespace TeltaNex
 
         public override void Show()
         {
-            // Moves the content to y = 0 before showing so the text opens at the top.
-            Content.transform.position = new Vector3(Content.position.x, 0, 0);
+            // Scrolls the content to y = 0 before showing so the text opens at the top.
+            Content.anchoredPosition = new Vector2(Content.anchoredPosition.x, 0);
             base.Show();
             Singleton<AudioManager>.Instance.PlayClip(ClipType.PanelOpen, false);
         }

@@ -32,11 +32,18 @@ namespace TeltaNex
             
             SetMusicAndSound();
 
-            // These handlers are added in Start and never removed, unlike the coin event, which
-            // follows OnEnable and OnDisable.
+            // These handlers are added in Start and removed when the popup is destroyed, unlike
+            // the coin event, which follows OnEnable and OnDisable.
             GameEvents.OnFacebookLogin += OnFacebookLoginEvent;
             GameEvents.OnFacebookLogout += OnFacebookLogoutEvent;
             GameEvents.OnGooglePlayLogin += OnPlayGamesLoggedin;
+        }
+
+        void OnDestroy()
+        {
+            GameEvents.OnFacebookLogin -= OnFacebookLoginEvent;
+            GameEvents.OnFacebookLogout -= OnFacebookLogoutEvent;
+            GameEvents.OnGooglePlayLogin -= OnPlayGamesLoggedin;
         }
 
         public override void Show()

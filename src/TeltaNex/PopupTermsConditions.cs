@@ -12,7 +12,7 @@ namespace TeltaNex
         {
             base.Show();
             // Resets the scroll to y = 0, here done after base.Show.
-            Content.transform.position = new Vector3(Content.position.x, 0, 0);
+            Content.anchoredPosition = new Vector2(Content.anchoredPosition.x, 0);
             Singleton<AudioManager>.Instance.PlayClip(ClipType.PanelOpen, false);
         }
 

@@ -27,9 +27,8 @@ namespace TeltaNex
         [Button(EasyButtons.ButtonMode.AlwaysEnabled)]
         public void RandomlySpawn()
         {
-            // Replacing the list forgets the items spawned by any earlier call without destroying
-            // them.
-            loadedObject = new List<Transform>();
+            // The list is kept, so DestroyPowerup also removes the items of earlier calls.
+            loadedObject = loadedObject ?? new List<Transform>();
             GameObject temp, roadBlock;
 
             List<GameObject> TempRoad = Singleton<RoadManager>.Instance.OriginalList;

@@ -43,15 +43,13 @@ namespace TeltaNex
                 currentRoad++;
             }
 
-            // Abs means that if the prefab count is larger than NumberOfRoadblock, the difference
-            // is still added as extra roads.
-            int roadToSpawn = Mathf.Abs(NumberOfRoadblock - loadedRoadBlocks.Count);
+            // When the prefab count already reaches NumberOfRoadblock, no extra roads are added.
+            int roadToSpawn = Mathf.Max(0, NumberOfRoadblock - loadedRoadBlocks.Count);
             int currentRoadIndex = 0;
             for (int i = 0; i < roadToSpawn; i++)
             {
-                // The upper bound is exclusive, so the last prefab is only reached through the
-                // step below that avoids a repeat.
-                int index = Random.Range(0, (RoadBlocks.Length - 1));
+                // The upper bound is exclusive, so every prefab can be drawn.
+                int index = Random.Range(0, RoadBlocks.Length);
                 // Avoids placing the same prefab twice in a row by stepping to the next index.
                 if (currentRoadIndex == index)
                 {

@@ -160,13 +160,12 @@ namespace TeltaNex
                     else
                     {
 
-                        // A new day resets the shared date and this cap's counter to 1, but the
-                        // other two counters keep yesterday's values until their own case runs on
-                        // a later day.
+                        // A new day resets the shared date and all three counters to 1, since
+                        // every cap compares against the same date.
                         EncryptedPrefs.SetString("CurrentDateCap", System.DateTime.Now.Date.ToString());
                         // The reset counts as the first view of the day; callers must still
                         // increment the counter on later views, since this method never does.
-                        Free_Gems_Store_Cap_value = 1;
+                        Free_Gems_Store_Cap_value = Reward_double_Cap_value = Over_Ad_Cap_value = 1;
                         return true;
 
                     }
@@ -185,10 +184,9 @@ namespace TeltaNex
                     else
                     {
                         // All three caps share the single "CurrentDateCap" key, so a day rollover
-                        // seen here also makes the other caps compare against today without
-                        // resetting their counters.
+                        // seen here resets their counters too.
                         EncryptedPrefs.SetString("CurrentDateCap", System.DateTime.Now.Date.ToString());
-                        Reward_double_Cap_value = 1;
+                        Free_Gems_Store_Cap_value = Reward_double_Cap_value = Over_Ad_Cap_value = 1;
                         return true;
 
                     }
@@ -208,7 +206,7 @@ namespace TeltaNex
                     else
                     {
                         EncryptedPrefs.SetString("CurrentDateCap", System.DateTime.Now.Date.ToString());
-                        Over_Ad_Cap_value = 1;
+                        Free_Gems_Store_Cap_value = Reward_double_Cap_value = Over_Ad_Cap_value = 1;
                         return true;
 
                     }
@@ -382,6 +380,8 @@ namespace TeltaNex
             EncryptedPrefs.SetInt("CurrentGameOver", over);
             CurrentOvers = over;
             SetTotalBallCount(over * 6);
+            // Fewer overs also clamp a ball count above the new total.
+            SetBallCount(GetBallCount());
         }
 
         public int GetCurrentOver()
@@ -425,8 +425,7 @@ namespace TeltaNex
             highScorePosition = EncryptedPrefs.GetFloat(highScorePositionString, 0);
             soundOn = EncryptedPrefs.GetInt(soundString, 1);
             musicOn = EncryptedPrefs.GetInt(musicString, 1);
-            // Loaded before SetOver below, which can lower the total; a saved count above the new
-            // total is not clamped here.
+            // Loaded before SetOver below, which clamps a saved count above the new total.
             BallCount = EncryptedPrefs.GetInt(wicketCountString);
             StarterPackSessionCount = EncryptedPrefs.GetInt("StarterPackSessionCount");
             StarterPackRoundCount = EncryptedPrefs.GetInt("StarterPackRoundCount");
@@ -830,6 +829,7 @@ namespace TeltaNex
 
         public void SetBallCountForIAP(int count)
         {
+            BallCount = count;
             EncryptedPrefs.SetInt(wicketCountString, BallCount);
             GameEvents.BallCountChanged();
         }

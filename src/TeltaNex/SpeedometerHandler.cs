@@ -41,9 +41,8 @@ namespace TeltaNex
         IEnumerator DoEffect()
         {
 
-            // Shares elapsedTime with the swing in FixedUpdate, so this effect resets the swing's
-            // progress.
-            elapsedTime = 0f;
+            // Its own elapsedTime, so the effect leaves the swing's progress in FixedUpdate alone.
+            float elapsedTime = 0f;
             float timer = 0.3f;
             Vector3 intial_Scale = arrowObject.transform.localScale;
            
@@ -60,7 +59,7 @@ namespace TeltaNex
             while (elapsedTime < timer)
             {
                 // Settles at Vector3.one, not the starting scale.
-                arrowObject.transform.localScale = Vector3.Lerp(intial_Scale, Vector3.one, elapsedTime / timer);
+                arrowObject.transform.localScale = Vector3.Lerp(new Vector3(2, 2, 2), Vector3.one, elapsedTime / timer);
                 elapsedTime += Time.deltaTime;
                 yield return null;
             }

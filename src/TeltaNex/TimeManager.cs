@@ -105,14 +105,14 @@ namespace TeltaNex
                 }
 
                 maxTimeInMinutes = maxTimeInSeconds / 60f;
-                // Rebuilds the countdown from the stored elapsed seconds minus the away time
-                // modulo 60. With a 120 s cycle, 90 stored and 185 away, this is 120 - 90 - 5 =
-                // 25. It can go to zero or below, and RunTimer then grants a ball on its next
-                // tick.
-                secondCounter = maxTimeInSeconds - (int)EncryptedPrefs.GetFloat("LastLeftTime") - SecondsPassed % 60;
+                // Rebuilds the countdown from the stored elapsed seconds minus the away time left
+                // over after the whole cycles SetInitialBalls pays for. With a 120 s cycle, 90
+                // stored and 125 away, this is 120 - 90 - 5 = 25. It can go to zero or below, and
+                // RunTimer then grants a ball on its next tick.
+                secondCounter = maxTimeInSeconds - (int)EncryptedPrefs.GetFloat("LastLeftTime") - SecondsPassed % maxTimeInSeconds;
                 Debug.Log("Last Value " + (int)EncryptedPrefs.GetFloat("LastLeftTime"));
 
-                Debug.Log("Seconds Passed" + SecondsPassed + " : Modulated " + SecondsPassed % 60);
+                Debug.Log("Seconds Passed" + SecondsPassed + " : Modulated " + SecondsPassed % maxTimeInSeconds);
 
                 Debug.Log("Game Status" + Data.Instance.sessionData.getFirstRunStatus());
 
@@ -206,10 +206,10 @@ namespace TeltaNex
             }
 
             maxTimeInMinutes = maxTimeInSeconds / 60f;
-            secondCounter = maxTimeInSeconds - (int)EncryptedPrefs.GetFloat("LastLeftTime") - SecondsPassed % 60;
+            secondCounter = maxTimeInSeconds - (int)EncryptedPrefs.GetFloat("LastLeftTime") - SecondsPassed % maxTimeInSeconds;
             Debug.Log("Last Value " + (int)EncryptedPrefs.GetFloat("LastLeftTime"));
 
-            Debug.Log("Seconds Passed" + SecondsPassed + " : Modulated " + SecondsPassed % 60);
+            Debug.Log("Seconds Passed" + SecondsPassed + " : Modulated " + SecondsPassed % maxTimeInSeconds);
 
             if (Data.Instance.sessionData.getFirstRunStatus())
             {

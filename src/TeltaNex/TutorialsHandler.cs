@@ -278,6 +278,8 @@ namespace TeltaNex
 
             HideActiveTutorial();
 
+            isTutorialActive = false;
+
             EncryptedPrefs.SetInt("IsPerfectSwingShown", 1);
             fixArrowForPerfect = false;
         }

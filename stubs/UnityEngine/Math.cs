@@ -25,6 +25,7 @@ namespace UnityEngine
 
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int value) => Math.Abs(value);
+        public static int Max(int a, int b) => Math.Max(a, b);
         // Unity rounds halves to the even neighbour (Math.Round).
         public static int RoundToInt(float f) => (int)Math.Round(f);
 
