@@ -66,7 +66,7 @@ public class ChallenegeItem : MonoBehaviour
 		}
 		// A challenge with amount 0 divides by zero here. Float division gives Infinity or NaN,
 		// not an exception.
-		progressSlider.value = (float)challenge.progressValue / (float)challenge.amount;
+		progressSlider.value = (float)challenge.progressValue / challenge.amount;
 		ProgressValueText.text = (challenge.progressValue + "/" + challenge.amount);
 		DiamondCount.text = challenge.rewardDiamond.ToString();
 		TrophyCount.text = challenge.rewardTrophies.ToString();

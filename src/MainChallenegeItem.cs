@@ -24,7 +24,7 @@ public class MainChallenegeItem : MonoBehaviour
 		challenge = C;
 		txtChallenegeInfo.text = "Complete " + C.amount + " challeneges to unlock the next ball.";
 		// Divides by zero when amount is 0; float division gives Infinity or NaN.
-		progressSlider.value = (float)challenge.progressValue / (float)challenge.amount;
+		progressSlider.value = (float)challenge.progressValue / challenge.amount;
 
 		ProgressValueText.text = (challenge.progressValue + "/" + challenge.amount);
 

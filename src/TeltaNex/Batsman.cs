@@ -54,7 +54,7 @@ namespace TeltaNex
 
                 if (isLaunched)
                 {
-                    ((Component)((Component)BatsmanObject[(int)currentBatsman]).transform).GetComponent<Animator>().SetBool("GoToIdle", true);
+                    BatsmanObject[(int)currentBatsman].transform.GetComponent<Animator>().SetBool("GoToIdle", true);
                 }
                 if (!isLaunched)
                 {
@@ -78,7 +78,7 @@ namespace TeltaNex
                 BatsmanObject[(int)currentBatsman].gameObject.SetActive(true);
                 if (isLaunched)
                 {
-                    ((Component)((Component)BatsmanObject[(int)currentBatsman]).transform).GetComponent<Animator>().SetBool("GoToIdle", true);
+                    BatsmanObject[(int)currentBatsman].transform.GetComponent<Animator>().SetBool("GoToIdle", true);
                 }
                 isLaunched = true;
                 Debug.Log("Player not available.");

@@ -333,7 +333,7 @@ namespace TeltaNex
         /// </summary>
         public void PlayerNameCallback(IGraphResult result)
         {
-            IDictionary dict = (IDictionary)result.ResultDictionary as IDictionary;
+            IDictionary dict = (IDictionary)result.ResultDictionary;
             // Without a first name the earlier name stays, and the score is still submitted.
             if (dict != null && dict.Contains("first_name"))
                 playerName = dict["first_name"].ToString();

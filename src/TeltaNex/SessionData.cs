@@ -543,7 +543,7 @@ namespace TeltaNex
         {
             // One ball per full 120 seconds away; SetBallCount caps the result at the total ball
             // count.
-            int ballstoGive = (int)TimeManager.Instance.SecondsPassed / 120;
+            int ballstoGive = TimeManager.Instance.SecondsPassed / 120;
             SetBallCount(GetBallCount() + ballstoGive);
             Debug.Log("Passed :" + ballstoGive);
             Debug.Log(GetBallCount());
