@@ -12,8 +12,8 @@ public class BatChangeRenderImage : MonoBehaviour
     public void ChangeBatModel()
     {
         Helper.SafeDestroy(currentBat);
-        var t_Prefab = TeltaNex.Batsman.Instance.batPrefabs[TeltaNex.Data.Instance.sessionData.GetSelectedBat()];
-        currentBat = Instantiate(t_Prefab, wrist);
+        var batPrefab = TeltaNex.Batsman.Instance.batPrefabs[TeltaNex.Data.Instance.sessionData.GetSelectedBat()];
+        currentBat = Instantiate(batPrefab, wrist);
         // Child 0 of the bat prefab is removed in this preview copy only; the prefab must have at
         // least one child.
         Destroy(currentBat.transform.GetChild(0).gameObject);

@@ -120,8 +120,7 @@ public class ProjectileCollectiblesSpawningHandler : Singleton<ProjectileCollect
                 }
                 try
                 {
-                    int LastOne = TrejectoryPoints.Count - 1;
-                    SpawnBoard(TrejectoryPoints[LastOne]);
+                    SpawnBoard(TrejectoryPoints[TrejectoryPoints.Count - 1]);
                 }
                 catch (System.Exception ex)
                 {

@@ -77,8 +77,8 @@ namespace TeltaNex
             // the inspector button) never stack bats on the wrist.
             Helper.SafeDestroy(currentBat);
             // The selected bat index must be inside batPrefabs or this indexing throws.
-            var t_Prefab = Batsman.Instance.batPrefabs[Data.Instance.sessionData.GetSelectedBat()];
-            currentBat = Instantiate(t_Prefab, wrist);
+            var batPrefab = Batsman.Instance.batPrefabs[Data.Instance.sessionData.GetSelectedBat()];
+            currentBat = Instantiate(batPrefab, wrist);
             currentBat.transform.localPosition = Vector3.zero;
             currentBat.transform.localRotation = Quaternion.identity;
         }

@@ -265,8 +265,7 @@ namespace TeltaNex
                 Debug.Log("Dictionary Data " + dict.ToJson());
 
                 friendlist = (List<object>)dict["data"];
-                List<object> friendlist1 = (List<object>)dict["data"];
-                print("Friend List : " + friendlist1);
+                print("Friend List : " + friendlist);
 
                 for (int i = 0; i < N["data"].Count; i++)
                 {

@@ -98,8 +98,7 @@ namespace TeltaNex
             currentRoad = 1;
             for (int i = 0; i < loadedRoadBlocks.Count; i++)
             {
-                GameObject loaded = loadedRoadBlocks[i];
-                DestroyImmediate(loaded);
+                DestroyImmediate(loadedRoadBlocks[i]);
 
 
             }

@@ -735,11 +735,9 @@ namespace TeltaNex
             int upgradeLevel = GetUpgradeLevel(upgrade);
             if (upgradeLevel == 1) return baseCost;
             int cost = baseCost;
-            int lastCost = 0;
             for (int i = 1; i < upgradeLevel; i++)
             {
-                lastCost = cost;
-                cost = cost + Mathf.RoundToInt(lastCost * (0.2f));
+                cost = cost + Mathf.RoundToInt(cost * (0.2f));
             }
 
             return cost;
