@@ -10,7 +10,7 @@ public class DiamondPowerUp : MonoBehaviour
 
     private void Start()
     {
-        StartCoroutine(RotateCoin());
+        StartCoroutine(RotateDiamond());
     }
 
     private void OnTriggerEnter(Collider other)
@@ -19,7 +19,7 @@ public class DiamondPowerUp : MonoBehaviour
         Destroy(gameObject);
     }
 
-    private IEnumerator RotateCoin()
+    private IEnumerator RotateDiamond()
     {
 
         Quaternion targetRotation = Quaternion.identity;

@@ -157,11 +157,11 @@ public class ProjectileCollectiblesSpawningHandler : Singleton<ProjectileCollect
         }
 
     }
-    public void SpawnItem(int Counter,Vector3 SpawnPosition)
+    public void SpawnItem(int Roll,Vector3 SpawnPosition)
     {
-        // Counter runs from 0 to 100, so the chance of a gem is (DiamondRatio + 1) / 101. Example:
+        // Roll runs from 0 to 100, so the chance of a gem is (DiamondRatio + 1) / 101. Example:
         // a ratio of 20 gives 21 out of 101.
-        if (Counter <= DiamondRatio) {
+        if (Roll <= DiamondRatio) {
 
             SpawnDiamond(SpawnPosition);
         }

@@ -27,29 +27,29 @@ public class RandomPowerupSpawningHandler : Singleton<RandomPowerupSpawningHandl
     {
         // Clears old power-ups first so repeated calls replace them instead of adding more.
         DestroyPowerups();
-        List<GameObject> TempRoad = TeltaNex.RoadManager.Instance.OriginalList;
+        List<GameObject> roads = TeltaNex.RoadManager.Instance.OriginalList;
         float DistanceRoad = TeltaNex.RoadManager.Instance.DistanceBetweenRoad;
-        for (int k = 0; k < TempRoad.Count; k++)
+        for (int k = 0; k < roads.Count; k++)
         {
             for (int i = 0; i < PowerupsDensity; i++)
             {
-                int R = Random.Range(0, 100);
-                GameObject Temp;
-                // Powerups[1] is chosen R < SpringRatio times out of 100, so 70 gives 70 percent;
+                int roll = Random.Range(0, 100);
+                GameObject powerup;
+                // Powerups[1] is chosen roll < SpringRatio times out of 100, so 70 gives 70 percent;
                 // the array needs at least two entries.
-                if (R < SpringRatio)
-                    Temp = Instantiate(Powerups[1], Vector3.zero, Quaternion.identity);
+                if (roll < SpringRatio)
+                    powerup = Instantiate(Powerups[1], Vector3.zero, Quaternion.identity);
                 else
-                    Temp = Instantiate(Powerups[0], Vector3.zero, Quaternion.identity);
-                Vector3 temp = new Vector3();
-                temp.x = Random.Range(-XRange, XRange);
+                    powerup = Instantiate(Powerups[0], Vector3.zero, Quaternion.identity);
+                Vector3 localPosition = new Vector3();
+                localPosition.x = Random.Range(-XRange, XRange);
                 
-                temp.z = Random.Range(0, DistanceRoad);
+                localPosition.z = Random.Range(0, DistanceRoad);
                
-                temp.y = 0.8f;
-                Temp.transform.SetParent(TempRoad[k].transform);
-                Temp.transform.localPosition = temp;
-                SpawnedObjects.Add(Temp.transform);
+                localPosition.y = 0.8f;
+                powerup.transform.SetParent(roads[k].transform);
+                powerup.transform.localPosition = localPosition;
+                SpawnedObjects.Add(powerup.transform);
             }
 
         }
@@ -71,23 +71,23 @@ public class RandomPowerupSpawningHandler : Singleton<RandomPowerupSpawningHandl
 
         for(int i = 0;i<PowerupsDensity;i++)
         {
-            int R = Random.Range(0, 100);
-            GameObject Temp;
-            if (R < SpringRatio)
-                Temp = Instantiate(Powerups[1], Vector3.zero, Quaternion.identity);
+            int roll = Random.Range(0, 100);
+            GameObject powerup;
+            if (roll < SpringRatio)
+                powerup = Instantiate(Powerups[1], Vector3.zero, Quaternion.identity);
             else
-                Temp = Instantiate(Powerups[0], Vector3.zero, Quaternion.identity);
-            Vector3 temp = new Vector3();
+                powerup = Instantiate(Powerups[0], Vector3.zero, Quaternion.identity);
+            Vector3 localPosition = new Vector3();
             // The landing area is 200 units wide and lies 50 to 300 units past the landing point
             // in z.
-            temp.x = Random.Range(LastPoint.x - 100, LastPoint.x + 100);
+            localPosition.x = Random.Range(LastPoint.x - 100, LastPoint.x + 100);
           
-            temp.z = Random.Range((LastPoint.z + 50), (LastPoint.z + 300));
-            temp.y = 0.8f;
+            localPosition.z = Random.Range((LastPoint.z + 50), (LastPoint.z + 300));
+            localPosition.y = 0.8f;
             // Parented to the collectibles handler so its game-over clear also removes these.
-            Temp.transform.SetParent(ProjectileCollectiblesSpawningHandler.Instance.transform);
-            Temp.transform.localPosition = temp;
-            SpawnedObjects.Add(Temp.transform);
+            powerup.transform.SetParent(ProjectileCollectiblesSpawningHandler.Instance.transform);
+            powerup.transform.localPosition = localPosition;
+            SpawnedObjects.Add(powerup.transform);
             // Spawns one per frame to spread the instantiation cost.
             yield return null;
         }

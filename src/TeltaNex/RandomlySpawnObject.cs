@@ -29,29 +29,29 @@ namespace TeltaNex
         {
             // The list is kept, so DestroyPowerup also removes the items of earlier calls.
             loadedObject = loadedObject ?? new List<Transform>();
-            GameObject temp, roadBlock;
+            GameObject powerup, roadBlock;
 
-            List<GameObject> TempRoad = Singleton<RoadManager>.Instance.OriginalList;
+            List<GameObject> roads = Singleton<RoadManager>.Instance.OriginalList;
             float DistanceRoad = Singleton<RoadManager>.Instance.DistanceBetweenRoad;
-            for (int i = 0; i < TempRoad.Count; i++)
+            for (int i = 0; i < roads.Count; i++)
             {
                 for (int j = 0; j < maximumPowerup; j++)
                 {
                     roadBlock = PowerUpObject;
-                    Vector3 temp2 = new Vector3();
+                    Vector3 localPosition = new Vector3();
                    
                     // Local offset within a segment: x spans the road width and z spans one
                     // segment length.
-                    temp2.x = Random.Range(-xRange, xRange);
-                    temp2.z = Random.Range(0f, DistanceRoad);
+                    localPosition.x = Random.Range(-xRange, xRange);
+                    localPosition.z = Random.Range(0f, DistanceRoad);
                    
 
-                    temp2.y = 2.5f;
+                    localPosition.y = 2.5f;
                     // P2 is instantiated here; PowerUpObject is only assigned to roadBlock.
-                    temp = Instantiate(P2, Vector3.zero, Quaternion.identity);
-                    temp.transform.SetParent(TempRoad[i].transform);
-                    temp.transform.localPosition = temp2;
-                    loadedObject.Add(temp.transform);
+                    powerup = Instantiate(P2, Vector3.zero, Quaternion.identity);
+                    powerup.transform.SetParent(roads[i].transform);
+                    powerup.transform.localPosition = localPosition;
+                    loadedObject.Add(powerup.transform);
                 }
 
             }

@@ -45,19 +45,19 @@ namespace TeltaNex
 
             // When the prefab count already reaches NumberOfRoadblock, no extra roads are added.
             int roadToSpawn = Mathf.Max(0, NumberOfRoadblock - loadedRoadBlocks.Count);
-            int currentRoadIndex = 0;
+            int previousIndex = 0;
             for (int i = 0; i < roadToSpawn; i++)
             {
                 // The upper bound is exclusive, so every prefab can be drawn.
                 int index = Random.Range(0, RoadBlocks.Length);
                 // Avoids placing the same prefab twice in a row by stepping to the next index.
-                if (currentRoadIndex == index)
+                if (previousIndex == index)
                 {
                     if (index < RoadBlocks.Length - 1)
                         index = index + 1;
                     else index = 0;
                 }
-                currentRoadIndex = index;
+                previousIndex = index;
                 GameObject loaded = Instantiate(RoadBlocks[index], new Vector3(0, 0, InitialDistance + (DistanceBetweenRoad * (currentRoad))), RoadBlocks[index].transform.rotation);
                 loadedRoadBlocks.Add(loaded);
                 OriginalList.Add(loaded);
@@ -84,10 +84,10 @@ namespace TeltaNex
             {
                 for (int i = 0; i < OriginalList.Count; i++)
                 {
-                   Vector3 temp= OriginalList[i].GetComponent<RoadBlockType>().CollisionObject.transform.position;
+                   Vector3 collisionPosition= OriginalList[i].GetComponent<RoadBlockType>().CollisionObject.transform.position;
                     // Keeps each road's collider at the ball's height so the ball always meets it.
-                    temp.y = Baller.Instance.Ball.transform.position.y;
-                    OriginalList[i].GetComponent<RoadBlockType>().CollisionObject.transform.position = temp;
+                    collisionPosition.y = Baller.Instance.Ball.transform.position.y;
+                    OriginalList[i].GetComponent<RoadBlockType>().CollisionObject.transform.position = collisionPosition;
                 }
             }
         }
