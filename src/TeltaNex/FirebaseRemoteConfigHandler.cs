@@ -198,11 +198,11 @@ namespace TeltaNex
 
         }
 
-        private void FetchingData(Task obj)
+        private void FetchingData(Task fetchTask)
         {
             // IsCompleted is also true for faulted and cancelled tasks, so this branch activates
             // and reads config even after a failed fetch.
-            if (obj.IsCompleted)
+            if (fetchTask.IsCompleted)
             {
                 FirebaseRemoteConfig.ActivateFetched();
 

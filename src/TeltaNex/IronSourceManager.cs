@@ -72,7 +72,7 @@ namespace TeltaNex
             Debug.Log("banner ad Clicked");
         }
 
-        void BannerAdLoadFailedEvent(IronSourceError obj)
+        void BannerAdLoadFailedEvent(IronSourceError error)
         {
             Debug.Log("banner ad Failed to load");
         }
@@ -113,7 +113,7 @@ namespace TeltaNex
         {
             Debug.Log("Intertestial Clicked");
         }
-        void InterstitialAdShowFailedEvent(IronSourceError obj)
+        void InterstitialAdShowFailedEvent(IronSourceError error)
         {
             Debug.Log("Intertestial Show failed");
         }
@@ -121,7 +121,7 @@ namespace TeltaNex
         {
             Debug.Log("Intertestial Showed");
         }
-        void InterstitialAdLoadFailedEvent(IronSourceError obj)
+        void InterstitialAdLoadFailedEvent(IronSourceError error)
         {
             Debug.Log("Intertestial Failed");
         }
@@ -141,7 +141,7 @@ namespace TeltaNex
 
         #region REWARDED VIDEOS
 
-        void RewardedVideoAdShowFailedEvent(IronSourceError obj)
+        void RewardedVideoAdShowFailedEvent(IronSourceError error)
         {
             Debug.Log("Failed");
         }
@@ -149,7 +149,7 @@ namespace TeltaNex
         /// rewardedActions is null until ShowRewardedVideo has been called with a popup that has a
         /// reward; invoking it before then throws.
         /// </summary>
-        void RewardedVideoAdRewardedEvent(IronSourcePlacement obj)
+        void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)
         {
             rewardedActions();
             Debug.Log("Rewarded");
@@ -162,7 +162,7 @@ namespace TeltaNex
         {
             Debug.Log("Video Started");
         }
-        void RewardedVideoAvailabilityChangedEvent(bool obj)
+        void RewardedVideoAvailabilityChangedEvent(bool available)
         {
             Debug.Log("Video Availablity changed");
         }

@@ -90,9 +90,9 @@ namespace TeltaNex
 
             foreach (Challenge c in allchallengeData.challenegeData.currentChallenges)
             {
-                ChallenegeItem go = Instantiate(challenegeItem, ChallenegesContainer);
-                go.setItem(c, false);
-                Items.Add(go);
+                ChallenegeItem item = Instantiate(challenegeItem, ChallenegesContainer);
+                item.setItem(c, false);
+                Items.Add(item);
             }
         }
 
@@ -103,9 +103,9 @@ namespace TeltaNex
                 Destroy(CurrentMainChallenegeItem.gameObject);
             }
 
-            foreach (ChallenegeItem g in Items)
+            foreach (ChallenegeItem item in Items)
             {
-                Destroy(g.gameObject);
+                Destroy(item.gameObject);
             }
             Items.Clear();
         }

@@ -215,17 +215,17 @@ namespace TeltaNex
 
         int GetSection(float val)
         {
-            int temp = 0;
+            int section = 0;
             for (int i = 0; i < sliderSections.Length; i++)
             {
                 // Returns the last section that matches val, or 0 if none match.
                 if (Helper.IsBetween(val, sliderSections[i].min, sliderSections[i].max))
-                    temp = i;
+                    section = i;
                 else
                     continue;
 
             }
-            return temp;
+            return section;
         }
     }
 }
