@@ -69,15 +69,15 @@ namespace TeltaNex
                 if (count > 0 && collision.gameObject.tag == "Ground")
                 {
                     Debug.Log("Added Ground Force");
-                    var pos = collision.contacts[0].point - transform.position;
-                    pos = -pos.normalized;
+                    var bounceDirection = collision.contacts[0].point - transform.position;
+                    bounceDirection = -bounceDirection.normalized;
                     if(count==2)
                     {
-                        _rigidbody.AddForce(pos * bounceForce * Data.Instance.sessionData.GetUpgradeLevel(Upgrade.Bounce)*1.5f);
+                        _rigidbody.AddForce(bounceDirection * bounceForce * Data.Instance.sessionData.GetUpgradeLevel(Upgrade.Bounce)*1.5f);
                     }
                     else
                     {
-                        _rigidbody.AddForce(pos * bounceForce * Data.Instance.sessionData.GetUpgradeLevel(Upgrade.Bounce));
+                        _rigidbody.AddForce(bounceDirection * bounceForce * Data.Instance.sessionData.GetUpgradeLevel(Upgrade.Bounce));
                     }
                     count--;
                 }

@@ -73,9 +73,9 @@ namespace TeltaNex
         {
             if ((int)id < Ballers.Length)
             {
-                foreach (BallerControlling i in Ballers)
+                foreach (BallerControlling baller in Ballers)
                 {
-                    i.gameObject.SetActive(false);
+                    baller.gameObject.SetActive(false);
                 }
                 currentBaller = id;
                 Debug.Log("Current Villian:====================================" + currentBaller);

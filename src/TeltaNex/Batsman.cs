@@ -46,9 +46,9 @@ namespace TeltaNex
             if (Data.Instance.sessionData.GetSelectedFriend() < BatsmanObject.Length)
             {
                 Debug.Log("current: " + currentBatsman);
-                foreach (BatsmanControlling battingPrefab in BatsmanObject)
+                foreach (BatsmanControlling batsman in BatsmanObject)
                 {
-                    battingPrefab.gameObject.SetActive(false);
+                    batsman.gameObject.SetActive(false);
                 }
                 BatsmanObject[(int)currentBatsman].gameObject.SetActive(true);
 
@@ -71,9 +71,9 @@ namespace TeltaNex
             else
             {
                 Data.Instance.sessionData.SetSelectedFriend(BatsmanObject.Length - 1);
-                foreach (BatsmanControlling battingPrefab in BatsmanObject)
+                foreach (BatsmanControlling batsman in BatsmanObject)
                 {
-                    battingPrefab.gameObject.SetActive(false);
+                    batsman.gameObject.SetActive(false);
                 }
                 BatsmanObject[(int)currentBatsman].gameObject.SetActive(true);
                 if (isLaunched)

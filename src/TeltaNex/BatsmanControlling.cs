@@ -47,13 +47,13 @@ namespace TeltaNex
         private IEnumerator MakeEntry()
         {
             float elapsedTime = 0;
-            float Timer = 2f;
+            float duration = 2f;
 
             Vector3 initialPos = transform.position;
 
-            while (elapsedTime < Timer)
+            while (elapsedTime < duration)
             {
-                transform.position = Vector3.Lerp(initialPos, Batsman.Instance.transform.position, elapsedTime / Timer);
+                transform.position = Vector3.Lerp(initialPos, Batsman.Instance.transform.position, elapsedTime / duration);
                 elapsedTime += Time.deltaTime;
                 yield return null;
             }
